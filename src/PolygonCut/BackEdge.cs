@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace PolygonCut
+{
+    /// <summary>
+    /// Empty marker component with no data or behaviour.
+    /// </summary>
+    public class BackEdge : MonoBehaviour
+    {
+    }
+}

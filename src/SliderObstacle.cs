@@ -1,3 +1,4 @@
+using PolygonCut;
 using UnityEngine;
 
 /// <summary>

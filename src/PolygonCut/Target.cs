@@ -73,7 +73,7 @@ namespace PolygonCut {
             // Daily challenges take the index from today's group. Other levels take it from the
             // first '_' field of the level string, so "3_12" gives 3. A non-numeric field throws.
             var characterIndex = -1;
-            if (GameDataManager.instance.getLevelType() == (int)LevelType.DailyChallenge) {
+            if (GameDataManager.instance.getLevelType() == (int)LevelDes.LevelType.DailyChallenge) {
                 characterIndex = DailyChallengeLevelGroupToSkin.getSkinIndexViaLevelGroup(DailyChallengeDataManager.Instance.TodayGroup);
             }
             else {
@@ -178,7 +178,7 @@ namespace PolygonCut {
                 GameObject.Destroy(this.gameObject);
             }));
 
-            StartScene.AudioManager.Instance.PlayAudioEffect("win");
+            AudioManager.Instance.PlayAudioEffect("win");
         }
 
         void MessageRegister() {

@@ -55,7 +55,7 @@ namespace PolygonCut
         public void config()
         {
             // Circles keep their own mass and angular drag.
-            if (shape != ShapeType.Circle)
+            if (shape != Shape.Circle)
             {
                 setMass();
                 setAngularDrag();

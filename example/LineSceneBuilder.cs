@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Example
+{
+	public static class LineSceneBuilder
+	{
+		public static void Register()
+		{
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+	/// <summary>
+	/// Small helpers the scene builders use to lay out objects: a name, a parent, an active state
+	/// and the components a script looks up.
+	/// </summary>
+	public static class Make
+	{
+		public static GameObject Obj(string name, Transform parent = null, bool active = true)
+		{
+			GameObject g = new GameObject(name);
+			if (parent != null)
+				g.transform.SetParent(parent, false);
+			g.SetActive(active);
+			return g;
+		}
+
+		public static T Obj<T>(string name, Transform parent = null, bool active = true) where T : Component
+		{
+			return Obj(name, parent, active).AddComponent<T>();
+		}
+
+		public static GameObject UI(string name, Transform parent, bool active = true)
+		{
+			GameObject g = Obj(name, parent, active);
+			g.AddComponent<RectTransform>();
+			return g;
+		}
+
+		public static Text Text(string name, Transform parent, string text = "", bool active = true)
+		{
+			Text t = UI(name, parent, active).AddComponent<Text>();
+			t.text = text;
+			return t;
+		}
+
+		public static Image Image(string name, Transform parent, bool active = true)
+		{
+			return UI(name, parent, active).AddComponent<Image>();
+		}
+
+		public static Sprite Sprite(string name)
+		{
+			return new Sprite { name = name };
+		}
+
+		public static Sprite[] Sprites(params string[] names)
+		{
+			Sprite[] sprites = new Sprite[names.Length];
+			for (int i = 0; i < names.Length; i++)
+				sprites[i] = Sprite(names[i]);
+			return sprites;
+		}
+	}
+}

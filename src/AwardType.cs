@@ -1,0 +1,4 @@
+public enum AwardType {
+	Skin,
+	Coin
+}

@@ -1,0 +1,7 @@
+public enum CharacterStyle {
+    Face,
+    Monkey,
+    BasketBall,
+    Panda,
+    Lion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FailDialog : MonoBehaviour {
+	public void show() {
+		gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,6 @@
+public enum AdjustmentType {
+    Default,
+    Mode2,
+    Mode3,
+    Mode4
+}

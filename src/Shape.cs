@@ -1,0 +1,5 @@
+public enum Shape {
+    Quad,
+    Image,
+    Circle
+}

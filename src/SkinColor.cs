@@ -1,0 +1,4 @@
+/// <summary>
+/// The Start scene's colour themes.
+/// </summary>
+public enum SkinColor { Blue, Yellow, Red, Green, Purple }

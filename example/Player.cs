@@ -14,10 +14,13 @@ namespace Example
 	///   press Type.Method[@object] [args]   call the public method a button is wired to
 	///   click object                        click an object (IPointerClickHandler)
 	///   drag x1 y1 x2 y2 [steps]            drag the mouse between two world points, a frame per step
-	///   trigger a b | collide a b           deliver a contact between two objects
+	///   swipe x1 y1 x2 y2 [steps]           the same with a finger (a touch; the mouse follows it, as on a device)
+	///   trigger a b [stay|exit] | collide a b [stay|exit]   deliver a contact between two objects (enter by default)
 	///   wait seconds | frames n             run the player
 	///   print object | page | prefs         print an object and its children, the open page, the saved prefs
 	///   scene name | screen w h | seed n | set Type.field value | pause | resume | editmode on|off
+	///   pref key value                      save a pref (an int if the value is one, else a string)
+	///   count name                          how many live objects are so named
 	///   token t | message from id [title body badge]   a push message from the device
 	///   quit
 	/// Objects are named by name or by the end of their path ("Canvas/StartPage").
@@ -65,14 +68,13 @@ namespace Example
 				Host.Frame();
 				break;
 			case "drag":
-				Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), w.Length > 5 ? int.Parse(w[5]) : 5);
+			case "swipe":
+				Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), w.Length > 5 ? int.Parse(w[5]) : 5, w[0] == "swipe");
 				break;
 			case "trigger":
-				Host.TriggerEnter(Find(w[1]), Find(w[2]));
-				Host.Frame();
-				break;
 			case "collide":
-				Host.CollisionEnter(Find(w[1]), Find(w[2]));
+				string phase = w.Length > 3 ? char.ToUpper(w[3][0]) + w[3].Substring(1) : "Enter";
+				typeof(Host).GetMethod((w[0] == "trigger" ? "Trigger" : "Collision") + phase).Invoke(null, new object[] { Find(w[1]), Find(w[2]) });
 				Host.Frame();
 				break;
 			case "wait":
@@ -106,6 +108,12 @@ namespace Example
 				break;
 			case "set":
 				Set(w[1], w[2]);
+				break;
+			case "count":
+				output.WriteLine(w[1] + " x" + Host.AllObjects().Count(g => g.name == w[1]));
+				break;
+			case "pref":
+				if (int.TryParse(w[2], out int n)) PlayerPrefs.SetInt(w[1], n); else PlayerPrefs.SetString(w[1], w[2]);
 				break;
 			case "pause":
 				Host.Pause(true);
@@ -169,7 +177,7 @@ namespace Example
 			string name = at[0].Substring(dot + 1);
 			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 				.First(mi => mi.Name == name && mi.GetParameters().Length == args.Length);
-			object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			object[] values = m.GetParameters().Select((p, i) => To(args[i], p.ParameterType)).ToArray();
 			m.Invoke(c, values);
 		}
 
@@ -181,19 +189,29 @@ namespace Example
 				.First(t => t.FullName == typeName || t.Name == typeName);
 			FieldInfo f = type.GetField(target.Substring(dot + 1), BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public);
 			object owner = f.IsStatic ? null : FindComponent(typeName, null);
-			f.SetValue(owner, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+			f.SetValue(owner, To(value, f.FieldType));
 		}
 
-		void Drag(Vector2 from, Vector2 to, int steps)
+		static object To(string value, Type type)
+		{
+			return type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+		}
+
+		void Drag(Vector2 from, Vector2 to, int steps, bool finger)
 		{
 			Host.MouseDown(Host.WorldToScreen(from));
+			if (finger) Host.Touch(0, Host.WorldToScreen(from), TouchPhase.Began);
 			Host.Frame();
 			for (int i = 1; i <= steps; i++) {
 				Host.MouseMove(Host.WorldToScreen(Vector2.Lerp(from, to, i * 1f / steps)));
+				if (finger) Host.Touch(0, Host.WorldToScreen(Vector2.Lerp(from, to, i * 1f / steps)), TouchPhase.Moved);
 				Host.Frame();
 			}
 			Host.MouseUp(Host.WorldToScreen(to));
+			if (finger) Host.Touch(0, Host.WorldToScreen(to), TouchPhase.Ended);
 			Host.Frame();
+			// A lifted finger is still reported (Ended) in its last frame; the next frame has none.
+			if (finger) Host.Frame();
 		}
 
 		static IEnumerable<Transform> Children(Transform t)
@@ -216,6 +234,18 @@ namespace Example
 					parts.Add("slider=" + slider.value.ToString(CultureInfo.InvariantCulture));
 				else if (c is Button button && !button.interactable)
 					parts.Add("locked");
+				else if (c is AudioSource audio && audio.lastPlayed != null)
+					parts.Add("audio=" + audio.lastPlayed);
+				else if (c is Animator animator && animator.playedState != null)
+					parts.Add("anim=" + animator.playedState);
+				else if (c is Rigidbody2D body)
+					parts.Add("body=" + body.bodyType + " mass=" + body.mass.ToString("0.###", CultureInfo.InvariantCulture) + " at " + (Vector2)g.transform.position + (body.velocity != Vector2.zero ? " v=" + body.velocity : ""));
+				else if (c is Collider2D collider && collider.isTrigger)
+					parts.Add("trigger");
+				else if (c is EdgeCollider2D edges)
+					parts.Add("edges=" + string.Join(" ", edges.points));
+				else if (c is Joint2D joint)
+					parts.Add("joint to " + (joint.connectedBody != null ? joint.connectedBody.name : "none"));
 				else if (c is Camera camera)
 					parts.Add("camera size=" + camera.orthographicSize.ToString(CultureInfo.InvariantCulture) + " background=" + camera.backgroundColor);
 			}

@@ -18,12 +18,14 @@ namespace Example
 			player.Open(scene);
 			TextReader input = args.Length > 1 ? new StreamReader(args[1]) : Console.IsInputRedirected ? Console.In : null;
 			string line;
+			bool any = false;
 			while (input != null && (line = input.ReadLine()) != null)
 			{
+				any = true;
 				if (!player.Run(line))
 					break;
 			}
-			if (input == null)
+			if (!any)
 			{
 				Host.RunFrames(5);
 				player.Run("page");

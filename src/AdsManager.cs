@@ -353,6 +353,7 @@ public class AdsManager : MonoBehaviour
 			if (interstitials.ContainsKey(adid)) {
 				this.onAdsFinishDelegate = onAdsFinishDelegate;
 				interstitials[adid].Show ();
+				BELVERIOStatistics.instance.onAdShow (adid, "2", "Admob");
 			}
 		}
 	}

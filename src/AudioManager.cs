@@ -2,12 +2,23 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Plays a scene's music and sound effects. Clips are loaded from Resources/Audio/. Effects play
-/// only while the player has sound on, music only while music is on.
+/// Plays the music and sound effects. Clips are loaded from Resources/Audio/. Effects play only
+/// while the player has sound on, music only while music is on. The first one is kept across
+/// scenes, so the music started in one scene plays on in the next; a later scene's copy destroys
+/// itself.
 /// </summary>
 public class AudioManager : StartScene.Singleton<AudioManager> {
     public AudioSource audioBG;
     public AudioSource audioEffect;
+
+    new void Awake() {
+        if (Instance != null && Instance != this) {
+            Destroy(gameObject);
+            return;
+        }
+        base.Awake();
+        DontDestroyOnLoad(gameObject);
+    }
 
     public void PlayAudioBG(string name, bool loop, float volume, bool fade) {
         StopAllCoroutines();

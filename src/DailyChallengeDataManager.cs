@@ -47,7 +47,7 @@ public class DailyChallengeDataManager
     /// On the first read of a new day: the next group, three challenges, and the lottery offered on
     /// the first daily challenge click ("FirstTimeOpen").
     /// </summary>
-    void checkDay()
+    public void checkDay()
     {
         string today = GameDataManager.getDateString();
         if (CustomPlayerPrefs.GetString("DCDate", "") == today)

@@ -11,8 +11,8 @@ public class GameController : MonoBehaviour {
 	public static GameController instance;
 	public static int continueDailyChallengeCount = 0;
 	public static bool isDailyChallengeLevelTest = false;
-	static int preMainLevel = -1;
-	static int preLevel = -1;
+	public static int preMainLevel = -1;
+	public static int preLevel = -1;
 
 	public InkController inkController;
 	[HideInInspector]
@@ -28,6 +28,8 @@ public class GameController : MonoBehaviour {
 		EventManager.instance.register ("gameuicontroller_player_use_hint", onPlayerUseHint);
 		EventManager.instance.register ("gameuicontroller_player_leave_game_scene", onPlayerLeaveLevel);
 		EventManager.instance.register ("gameuicontroller_player_enter_next_level", onPlayerLeaveLevel);
+		// Passing the level from the pass-level dialog wins it.
+		EventManager.instance.register ("gameuicontroller_player_finish_pass_level_task", onCharacterMeetTarget);
 		initLevelDes ();
 		initRetryCounter ();
 		loadLevel ();
@@ -119,7 +121,7 @@ public class GameController : MonoBehaviour {
 		} else {
 			// Stars as the win dialog counts them from the share of ink used.
 			float usedInk = (float)Math.Round (inkController.usedInk * 1f / inkController.limitInk, 2);
-			GameDataManager.instance.finishLevel (LevelDes.instance.mainOrder, LevelDes.instance.order, InkHelper.usedInkToStars (usedInk));
+			GameDataManager.instance.finishLevel (LevelDes.instance.mainLevelIndex, LevelDes.instance.order, InkHelper.usedInkToStars (usedInk));
 		}
 		StartCoroutine (CoroutineHelper.StartCoroutineDelay (1.1f, () => {
 			EventMessage afterMsg = new EventMessage ();
@@ -163,5 +165,6 @@ public class GameController : MonoBehaviour {
 		EventManager.instance.unregister ("gameuicontroller_player_use_hint", onPlayerUseHint);
 		EventManager.instance.unregister ("gameuicontroller_player_leave_game_scene", onPlayerLeaveLevel);
 		EventManager.instance.unregister ("gameuicontroller_player_enter_next_level", onPlayerLeaveLevel);
+		EventManager.instance.unregister ("gameuicontroller_player_finish_pass_level_task", onCharacterMeetTarget);
 	}
 }

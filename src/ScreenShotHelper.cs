@@ -12,8 +12,14 @@ public class ScreenShotHelper : MonoBehaviour {
     public static ReadTable rt;
     public static int rowCount = 3;
     public GameObject[] UIs;
+    // Shoots the daily challenge levels instead of the table's levels.
+    public bool daillyChallenge;
 
     private void Start() {
+        if (daillyChallenge) {
+            forDaillyChallengeLevel();
+            return;
+        }
         forCommonAndInsterestingLevel();
     }
 

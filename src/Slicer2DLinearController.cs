@@ -25,6 +25,8 @@ public class Slicer2DLinearController : MonoBehaviour
 
     private List<Pair2f> linearEvents = new List<Pair2f>();
 
+    private int cutCount = 0;
+
     public void OnRenderObject()
     {
         if (!drawSlicer)
@@ -63,7 +65,7 @@ public class Slicer2DLinearController : MonoBehaviour
 
         if (mouseDown)
         {
-            if (!PolygonCut.InputManager.GetTouchDown(0))
+            if (!PolygonCut.InputManager.GetTouch(0))
             {
                 mouseDown = false;
                 LinearSlice(linearPair);
@@ -75,6 +77,15 @@ public class Slicer2DLinearController : MonoBehaviour
     private void LinearSlice(Pair2f slice)
     {
         List<Slice2D> result = Slicer2D.LinearSliceAll(slice, null);
+        // A line that cut something is a finished cut; the level's first one also wakes the character.
+        if (result.Count > 0)
+        {
+            if (cutCount++ == 0)
+            {
+                EasyMessageSystem.EventManager.instance.notify("gamecontroller_player_first_line_finish");
+            }
+            EasyMessageSystem.EventManager.instance.notify("gamecontroller_player_finish_once_cut");
+        }
         if (addForce)
         {
             // Cos and Sin below read dir as radians; the push always has length addForceAmount,

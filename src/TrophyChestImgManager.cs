@@ -52,6 +52,8 @@ public class TrophyChestImgManager : MonoBehaviour
         if (timer >= updatePeriod)
         {
             timer = 0;
+            // Every 10 s the date is checked, so a new day brings the re-login notice.
+            DailyChallengeDataManager.Instance.checkDay();
         }
     }
 

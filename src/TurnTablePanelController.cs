@@ -123,7 +123,7 @@ public class TurnTablePanelController : MonoBehaviour
         SkinChapter = readShop.SkinChapter;
 
         // Four chapters, indexed by chapter minus one. CalculatePrize indexes this with
-        // CurrentChapterIndex - 1, so that value must be 1 to 4.
+        // CurrentChapterIndex - 1, reading any later chapter as chapter 1.
         EachChapterUnlockSkin = new List<string>[4];
 
         for (int index = 0; index < 4; index++)
@@ -241,6 +241,8 @@ public class TurnTablePanelController : MonoBehaviour
 
         // 若已通过关卡数相对于已解锁皮肤数较多，则复制一个4等奖作为重复奖品
         int currentChapter = CustomPlayerPrefs.GetInt("CurrentChapterIndex", 1);
+        // The slice chapter (11) has no skins or line levels here, so it reads as chapter 1.
+        if (currentChapter > EachChapterUnlockSkin.Length) currentChapter = 1;
         int unlockChapterSkinCount = EachChapterUnlockSkin[currentChapter - 1].Count;
 
         // 只与最高超越关卡有关系，与奖励关卡数目无关

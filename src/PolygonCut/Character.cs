@@ -491,6 +491,14 @@ namespace PolygonCut
             }
         }
 
+        void OnCollisionEnter2D(Collision2D other)
+        {
+            if (other.collider == GameController.Instance.gameEdges)
+            {
+                EventManager.instance.notify("character_meet_edges");
+            }
+        }
+
         void OnCollisionStay2D(Collision2D other)
         {
             // Applies on every physics step while the character touches a sliding obstacle. With a

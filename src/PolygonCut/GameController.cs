@@ -265,6 +265,7 @@ namespace PolygonCut
             adapterScreen();
             setEdges();
             OnCommonLevelStart();
+            EasyMessageSystem.EventManager.instance.notify("gamecontroller_init_game");
         }
 
         void InitRetryCounter()

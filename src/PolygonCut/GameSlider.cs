@@ -53,7 +53,8 @@ namespace PolygonCut
             // Waits one frame before offsetting points and starting the obstacles.
             yield return 0;
 
-            if (GameController.Instance.currentLevel != null)
+            // The line game's scene has no slicing GameController; its tracks stay as placed.
+            if (GameController.Instance != null && GameController.Instance.currentLevel != null)
             {
                 for (int i = 0; i < allPoints.Count; i++)
                 {

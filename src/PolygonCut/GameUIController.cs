@@ -10,8 +10,8 @@ namespace PolygonCut
 {
 
     /// <summary>
-    /// In-level HUD singleton. Init registers four game events and OnDestroy unregisters the same
-    /// four, so any new handler must be added to both lists.
+    /// In-level HUD singleton. Init registers its game events and OnDestroy unregisters the same
+    /// ones, so any new handler must be added to both lists.
     /// </summary>
     public class GameUIController : MonoSingleton<GameUIController>
     { 
@@ -51,7 +51,7 @@ namespace PolygonCut
         private DailyChallengeFailDialog dailyChallengeFailDialog;
         private GameObject goToOthersChapterDialog;
         public PassLevelDialog passLevelDialog;
-        Toast toast;
+        public Toast toast;
 
         [Header("资源引用系列")]
         public Sprite[] difficultyPassSprites;
@@ -238,6 +238,7 @@ namespace PolygonCut
             EventManager.instance.register("gamecontroller_win", OnWin);
             EventManager.instance.register("gamecontroller_after_win", AfterWin);
             EventManager.instance.register("gameuicontroller_popup_in_windialog_close", onPopupInWinDialogClose);
+            EventManager.instance.register("gameuicontroller_toast_in_game", toastMsg);
         }
 
         private void MessageUnRegister()
@@ -246,6 +247,13 @@ namespace PolygonCut
             EventManager.instance.unregister("gamecontroller_win", OnWin);
             EventManager.instance.unregister("gamecontroller_after_win", AfterWin);
             EventManager.instance.unregister("gameuicontroller_popup_in_windialog_close", onPopupInWinDialogClose);
+            EventManager.instance.unregister("gameuicontroller_toast_in_game", toastMsg);
+        }
+
+        private void toastMsg(EventMessage msg)
+        {
+            toast.infoText.text = msg.getParam<string>();
+            toast.gameObject.SetActive(true);
         }
 
         #endregion

@@ -82,8 +82,9 @@ namespace PolygonCut
 
         private void updatePath()
         {
-            // Removes the previous joints before recreating them.
-            for (int i = 0; i < transform.childCount; i++)
+            // Removes the previous joints before recreating them, from the last child down, as
+            // each removal shifts the children after it.
+            for (int i = transform.childCount - 1; i >= 0; i--)
             {
                 Transform t = transform.GetChild(i);
                 if (t.name.Contains("LineSliderJoint"))

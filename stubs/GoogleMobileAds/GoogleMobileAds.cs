@@ -3,18 +3,21 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-	// Test hooks: only a test's own call sets them.
+	// Test hooks: only a test's own call sets them (ClickOnShow: a shown ad is clicked).
 	public static class AdsStandIn
 	{
 		public static bool FailLoads;
 		public static bool CloseWithoutReward;
+		public static bool ClickOnShow;
 		public static int Requests;
 
 		public static void Reset ()
 		{
 			FailLoads = false;
 			CloseWithoutReward = false;
+			ClickOnShow = false;
 			Requests = 0;
+			RewardBasedVideoAd.Instance = new RewardBasedVideoAd ();
 		}
 
 		// Counts a load and answers it on the next frame, as the SDK answers later: filled unless FailLoads.
@@ -92,6 +95,8 @@ namespace GoogleMobileAds.Api
 		{
 			visible = true;
 			Console.WriteLine ("[Ads] banner " + adUnitId + " shown");
+			if (AdsStandIn.ClickOnShow)
+				OnAdLeavingApplication?.Invoke (this, EventArgs.Empty);
 		}
 
 		public void Hide ()
@@ -137,6 +142,8 @@ namespace GoogleMobileAds.Api
 			loaded = false;
 			Console.WriteLine ("[Ads] interstitial " + adUnitId + " shown");
 			OnAdOpening?.Invoke (this, EventArgs.Empty);
+			if (AdsStandIn.ClickOnShow)
+				OnAdLeavingApplication?.Invoke (this, EventArgs.Empty);
 			OnAdClosed?.Invoke (this, EventArgs.Empty);
 		}
 
@@ -149,7 +156,7 @@ namespace GoogleMobileAds.Api
 
 	public class RewardBasedVideoAd
 	{
-		public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd ();
+		public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd ();
 
 		string adUnitId;
 		bool loaded;
@@ -157,7 +164,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdRewarded, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
-		RewardBasedVideoAd ()
+		internal RewardBasedVideoAd ()
 		{
 		}
 
@@ -185,6 +192,8 @@ namespace GoogleMobileAds.Api
 			OnAdStarted?.Invoke (this, EventArgs.Empty);
 			if (!AdsStandIn.CloseWithoutReward)
 				OnAdRewarded?.Invoke (this, EventArgs.Empty);
+			if (AdsStandIn.ClickOnShow)
+				OnAdLeavingApplication?.Invoke (this, EventArgs.Empty);
 			OnAdClosed?.Invoke (this, EventArgs.Empty);
 		}
 	}

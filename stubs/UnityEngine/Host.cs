@@ -25,6 +25,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            EditMode = false;
             foreach (GameObject g in Engine.objects.ToArray())
                 if (!g.destroyed && g.transform.parentT == null) Engine.DestroyNow(g);
             Engine.objects.Clear();
@@ -47,7 +48,6 @@ namespace UnityEngine
             EventSystem.Clear();
             OpenedUrls.Clear();
             Screenshots.Clear();
-            EditMode = false;
             PointerOverUI = false;
             SetScreen(1080, 1920);
         }

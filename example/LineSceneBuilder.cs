@@ -23,16 +23,7 @@ namespace Example
 			Make.Obj<Camera>("Main Camera").tag = "MainCamera";
 			// Sets the services going when the game is opened without the Start scene.
 			Make.Obj<AppStarter>("AppStarter");
-			AudioManager audio = Make.Obj<AudioManager>("AudioManager");
-			audio.audioBG = audio.gameObject.AddComponent<AudioSource>();
-			audio.audioEffect = audio.gameObject.AddComponent<AudioSource>();
-			RatingPlugins rating = Make.Obj<RatingPlugins>("RatingPlugins");
-			rating.ratingPanel = Make.Obj<RatingPanelManager>("RatingPanel", rating.transform, false).gameObject;
-			rating.purchasePanel = Make.Obj<ShowPurchasePanel>("PurchasePanel", rating.transform, false).gameObject;
-			rating.goPandadomPanel = Make.Obj("GoPandadomPanel", rating.transform, false);
-			rating.goGarmedexPanel = Make.Obj("GoGarmedexPanel", rating.transform, false);
-			GameSubsUI subs = Make.Obj<GameSubsUI>("GameSubsUI");
-			subs.panel = Make.Obj("SubsPanel", subs.transform, false);
+			Make.KeptPopupsAndAudio();
 			PolygonCut.AdjustmentManager adjust = Make.Obj<PolygonCut.AdjustmentManager>("AdjustmentManager");
 			adjust.AdjustmentDefault = Make.Obj<Adjustment>("Default", adjust.transform);
 			adjust.AdjustmentMode2 = Make.Obj<Adjustment>("Mode2", adjust.transform);

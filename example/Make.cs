@@ -42,6 +42,27 @@ namespace Example
 			return UI(name, parent, active).AddComponent<Image>();
 		}
 
+		/// <summary>
+		/// The objects kept across scenes that every scene holds (the first one's copies stay): the
+		/// AudioManager with its music and effect sources, the rating, purchase and cross-promotion
+		/// popups, and the subscription popup.
+		/// </summary>
+		public static void KeptPopupsAndAudio()
+		{
+			AudioManager audio = Obj<AudioManager>("AudioManager");
+			audio.audioBG = audio.gameObject.AddComponent<AudioSource>();
+			audio.audioEffect = audio.gameObject.AddComponent<AudioSource>();
+			RatingPlugins rating = Obj<RatingPlugins>("RatingPlugins");
+			rating.ratingPanel = UI("RatingPanel", rating.transform, false);
+			rating.ratingPanel.AddComponent<RatingPanelManager>();
+			rating.purchasePanel = UI("PurchasePanel", rating.transform, false);
+			rating.purchasePanel.AddComponent<ShowPurchasePanel>();
+			rating.goPandadomPanel = UI("GoPandadomPanel", rating.transform, false);
+			rating.goGarmedexPanel = UI("GoGarmedexPanel", rating.transform, false);
+			GameSubsUI subs = Obj<GameSubsUI>("GameSubsUI");
+			subs.panel = UI("SubsPanel", subs.transform, false);
+		}
+
 		public static Sprite Sprite(string name)
 		{
 			return new Sprite { name = name };

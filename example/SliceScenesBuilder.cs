@@ -59,9 +59,7 @@ namespace Example
 			using (Host.AssetScope())
 				point = Make.Obj<SpriteRenderer>("SliderPathPoint").gameObject;
 			Make.Obj<FixSprite>("FixSprite").SliderPathPoint = point;
-			AudioManager audio = Make.Obj<AudioManager>("AudioManager");
-			audio.audioBG = audio.gameObject.AddComponent<AudioSource>();
-			audio.audioEffect = audio.gameObject.AddComponent<AudioSource>();
+			Make.KeptPopupsAndAudio();
 
 			Transform canvas = Make.UI("Canvas", null).transform;
 			PolygonCut.GameUIController ui = canvas.gameObject.AddComponent<PolygonCut.GameUIController>();
@@ -120,15 +118,6 @@ namespace Example
 			fade.raycastTarget = false;
 			fade.gameObject.AddComponent<PolygonCut.FadeImgController>();
 			Make.Obj<PolygonCut.ScreenShotHelper>("ScreenShotHelper").UIs = new[] { canvas.gameObject };
-
-			RatingPlugins rating = Make.Obj<RatingPlugins>("RatingPlugins");
-			rating.ratingPanel = Make.Obj("RatingPanel", rating.transform, false);
-			rating.ratingPanel.AddComponent<RatingPanelManager>();
-			rating.purchasePanel = Make.Obj("PurchasePanel", rating.transform, false);
-			rating.goPandadomPanel = Make.Obj("GoPandadomPanel", rating.transform, false);
-			rating.goGarmedexPanel = Make.Obj("GoGarmedexPanel", rating.transform, false);
-			GameSubsUI subs = Make.Obj<GameSubsUI>("GameSubsUI");
-			subs.panel = Make.Obj("SubsPanel", subs.transform, false);
 		}
 
 		static T Dialog<T>(string name, Transform parent, out Image bg, out Image texture) where T : Component

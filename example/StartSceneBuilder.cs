@@ -51,9 +51,7 @@ namespace Example
 			Camera cam = camera.AddComponent<Camera>();
 			camera.AddComponent<StartSceneSkinManager>();
 
-			AudioManager audio = Make.Obj<AudioManager>("AudioManager");
-			audio.audioBG = audio.gameObject.AddComponent<AudioSource>();
-			audio.audioEffect = audio.gameObject.AddComponent<AudioSource>();
+			Make.KeptPopupsAndAudio();
 
 			FBNativePanel native = Make.Obj<FBNativePanel>("FBNativePanel");
 			native.panel = Make.UI("Panel", native.transform, false);
@@ -63,17 +61,6 @@ namespace Example
 			native.iconImage = Make.Image("Icon", native.panel.transform);
 			native.callToActionButton = Btn("CallToAction", native.panel.transform).GetComponent<Button>();
 			native.callToAction = Make.Text("Text", native.callToActionButton.transform);
-
-			RatingPlugins rating = Make.Obj<RatingPlugins>("RatingPlugins");
-			rating.ratingPanel = Make.UI("RatingPanel", rating.transform, false);
-			rating.ratingPanel.AddComponent<RatingPanelManager>();
-			rating.purchasePanel = Make.UI("PurchasePanel", rating.transform, false);
-			rating.purchasePanel.AddComponent<ShowPurchasePanel>();
-			rating.goPandadomPanel = Make.UI("GoPandadomPanel", rating.transform, false);
-			rating.goGarmedexPanel = Make.UI("GoGarmedexPanel", rating.transform, false);
-
-			GameSubsUI subs = Make.Obj<GameSubsUI>("GameSubsUI");
-			subs.panel = Make.UI("SubsPanel", subs.transform, false);
 
 			// The Canvas: children 1-3 are read by index, the rest by field.
 			UICanvasManager ui = Make.UI("Canvas", null).AddComponent<UICanvasManager>();

@@ -69,11 +69,7 @@ public class GameController : MonoBehaviour {
 			} else {
 				des.levelType = LevelDes.LevelType.Default;
 				// order is the level's 1-based place in its chapter's play order.
-				foreach (var item in GameDataManager.orderedLevelID [des.mainOrder - 1]) {
-					if (item.Value == des.levelResName) {
-						des.order = item.Key;
-					}
-				}
+				des.order = GameDataManager.levelIDOrder [des.mainOrder - 1] [des.levelResName];
 			}
 		}
 		des.thisTimePassLevel = false;

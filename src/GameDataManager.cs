@@ -10,6 +10,7 @@ public class GameDataManager
 {
     public static Dictionary<int, int> chapterAndLevels;
     public static List<Dictionary<int, string>> orderedLevelID;
+    public static List<Dictionary<string, int>> levelIDOrder;
     public static List<Dictionary<string, int>> levelDifficulty;
     public static List<Dictionary<string, int>> levelPassRate;
 
@@ -43,6 +44,7 @@ public class GameDataManager
         ReadLevelorderTable table = new ReadLevelorderTable("line_physics/CSV/datalevelorder", attribute, 1);
         chapterAndLevels = table.chapterAndLevels;
         orderedLevelID = table.orderedLevelID;
+        levelIDOrder = table.levelIDOrder;
         levelDifficulty = table.levelDifficulty;
         levelPassRate = table.levelPassRate;
     }

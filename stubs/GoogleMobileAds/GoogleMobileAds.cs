@@ -9,21 +9,18 @@ namespace GoogleMobileAds.Api
 		public static bool FailLoads;
 		public static bool CloseWithoutReward;
 		public static bool ClickOnShow;
-		public static int Requests;
 
 		public static void Reset ()
 		{
 			FailLoads = false;
 			CloseWithoutReward = false;
 			ClickOnShow = false;
-			Requests = 0;
 			RewardBasedVideoAd.Instance = new RewardBasedVideoAd ();
 		}
 
 		// Counts a load and answers it on the next frame, as the SDK answers later: filled unless FailLoads.
 		internal static void Load (string kind, string id, Action filled, Action<AdFailedToLoadEventArgs> failed)
 		{
-			Requests++;
 			bool fill = !FailLoads;
 			UnityEngine.Engine.nextFrame.Add (() => {
 				Console.WriteLine ("[Ads] " + kind + " " + id + (fill ? " loaded" : " failed to load: stand-in: no fill"));

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class Max2D
 {
-    /// <summary>Read-back of the line calls: how many, and the ends of the last one.</summary>
-    public static int LinesDrawn;
-    public static Vector2 LastLineA, LastLineB;
-
     public static void SetColor(Color color) { }
 
     public static void SetLineWidth(float size) { }
@@ -15,17 +11,9 @@ public class Max2D
 
     public static void SetSmooth(bool smooth) { }
 
-    public static void DrawLine(Vector2f pointA, Vector2f pointB, float z)
-    {
-        LinesDrawn++;
-        LastLineA = pointA.Get();
-        LastLineB = pointB.Get();
-    }
+    public static void DrawLine(Vector2f pointA, Vector2f pointB, float z) { }
 
-    public static void DrawDashLine(Vector2f pointA, Vector2f pointB, float z, float dashLength, float dashGap)
-    {
-        DrawLine(pointA, pointB, z);
-    }
+    public static void DrawDashLine(Vector2f pointA, Vector2f pointB, float z, float dashLength, float dashGap) { }
 
     public static void DrawLineSquare(Vector2f p, float size, float z) { }
 }

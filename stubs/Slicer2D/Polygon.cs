@@ -1,4 +1,4 @@
-// Stand-in for the Slicer2D asset: its polygon class (collider shape, space changes, point test, area).
+// Stand-in for the Slicer2D asset: its polygon class (collider shape, world space, point test).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,16 +48,6 @@ public class Polygon
         return polygon;
     }
 
-    public Polygon ToLocalSpace(Transform transform)
-    {
-        Polygon polygon = new Polygon();
-        foreach (Vector2f p in pointsList)
-        {
-            polygon.pointsList.Add(new Vector2f(transform.InverseTransformPoint(p.Get())));
-        }
-        return polygon;
-    }
-
     public bool PointInPoly(Vector2f point)
     {
         bool inside = false;
@@ -70,15 +60,5 @@ public class Polygon
             }
         }
         return inside;
-    }
-
-    public float GetArea()
-    {
-        float sum = 0;
-        for (int i = 0, j = pointsList.Count - 1; i < pointsList.Count; j = i++)
-        {
-            sum += pointsList[j].x * pointsList[i].y - pointsList[i].x * pointsList[j].y;
-        }
-        return Math.Abs(sum) / 2;
     }
 }

@@ -187,11 +187,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
         public void StopAllCoroutines() { Engine.StopRoutines(this); }
 
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Engine.scaledTime + time, repeat = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Engine.scaledTime + time, repeat = repeatRate }); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(t => t.owner == (object)this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(t => t.owner == (object)this && t.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(t => t.owner == (object)this && t.method == methodName); }
+        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Engine.scaledTime + time }); }
     }
 
     public class Transform : Component, IEnumerable

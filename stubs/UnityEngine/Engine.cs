@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal class Timer { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        internal class Timer { public MonoBehaviour owner; public string method; public double due; }
 
         const double Eps = 1e-6;
         internal static List<GameObject> objects = new List<GameObject>();
@@ -281,7 +281,7 @@ namespace UnityEngine
             foreach (Timer t in invokes.ToArray())
             {
                 if (!invokes.Contains(t) || scaledTime + Eps < t.due) continue;
-                if (t.repeat > 0 && !t.owner.destroyed) t.due += t.repeat; else invokes.Remove(t);
+                invokes.Remove(t);
                 if (!t.owner.destroyed) Invoke(t.owner, t.method, null, true);
             }
         }

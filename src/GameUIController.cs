@@ -583,8 +583,6 @@ public class GameUIController : MonoBehaviour {
 	public void onRate(int starCount) {
 		Log.i ("onRate " + starCount);
 		RatingPlugins.Instance.DisableRating ();
-		// Hiding the panel sends no close, so the next popup is started here.
-		onRatingClose ();
 		if (starCount <= 2) {
 			GameDataManager.instance.setNeedRate (false);
 

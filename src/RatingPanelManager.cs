@@ -12,8 +12,11 @@ public class RatingPanelManager : MonoBehaviour {
 		Instance = this;
 	}
 
+	// A rating also ends the panel (the caller hides it), so its close is reported too and a popup
+	// queue waiting on it moves on.
 	public void OnStarBtnClick(int starCount) {
 		ratingBtnClick(starCount);
+		ratingClose();
 	}
 
 	public void OnCloseBtnClick() {

@@ -14,7 +14,8 @@ namespace Example
 	///   press Type.Method[@object] [args]   call the public method a button is wired to
 	///   click object                        click an object (IPointerClickHandler)
 	///   drag x1 y1 x2 y2 [steps]            drag the mouse between two world points, a frame per step
-	///   swipe x1 y1 x2 y2 [steps]           the same with a finger (a touch; the mouse follows it, as on a device)
+	///   swipe x1 y1 x2 y2 [steps]           the same with a finger (a touch; the mouse follows it, as on a device:
+	///                                       the games' strokes are read from the finger there, the mouse in the editor)
 	///   trigger a b [stay|exit] | collide a b [stay|exit]   deliver a contact between two objects (enter by default)
 	///   wait seconds | frames n             run the player
 	///   print object | page | prefs         print an object and its children, the open page, the saved prefs
@@ -34,11 +35,30 @@ namespace Example
 			this.output = output;
 		}
 
-		public void Open(string scene)
+		/// <summary>Opens a scene; false (one line printed) for a slicing scene before the slice mode is bought.</summary>
+		public bool Open(string scene)
 		{
+			if (!Reachable(scene))
+				return false;
 			Host.LoadScene(scene);
 			Host.Frame();
 			output.WriteLine("scene " + Host.ActiveScene);
+			return true;
+		}
+
+		// The slicing scenes are sold in the Start scene: a person reaches them through the bought slice chapter.
+		bool Reachable(string scene)
+		{
+			if ((scene != "CutGameMenu" && scene != "CutGame") || GameDataManager.instance.didUnlockSliceMode())
+				return true;
+			Refuse(scene + " is reached through the bought slice chapter (Start scene, chapter page)");
+			return false;
+		}
+
+		// What a person's hands can't do (write a purchase record, reach a stand-in): one line, nothing changed.
+		void Refuse(string why)
+		{
+			output.WriteLine("refused: " + why);
 		}
 
 		/// <summary>Runs one command; false after quit.</summary>
@@ -60,6 +80,10 @@ namespace Example
 		{
 			switch (w[0]) {
 			case "press":
+				if (w[1].Split('@')[0] == "UnlockSlicePanelController.Unlock") {
+					Refuse(w[1] + " is the slice purchase's success handler: only the store calls it");
+					break;
+				}
 				Press(w[1], w.Skip(2).ToArray());
 				Host.Frame();
 				break;
@@ -96,6 +120,8 @@ namespace Example
 					output.WriteLine(kv.Key + " = " + Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
 				break;
 			case "scene":
+				if (!Reachable(w[1]))
+					break;
 				UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
 				Host.Frame();
 				output.WriteLine("scene " + Host.ActiveScene);
@@ -113,6 +139,10 @@ namespace Example
 				output.WriteLine(w[1] + " x" + Host.AllObjects().Count(g => g.name == w[1]));
 				break;
 			case "pref":
+				if (w[1] == "AdsValid" || w[1] == "SliceModeUnlocked" || w[1].StartsWith("IAP_")) {
+					Refuse(w[1] + " is a purchase record: only the store writes it");
+					break;
+				}
 				if (int.TryParse(w[2], out int n)) PlayerPrefs.SetInt(w[1], n); else PlayerPrefs.SetString(w[1], w[2]);
 				break;
 			case "pause":
@@ -187,6 +217,10 @@ namespace Example
 			string typeName = target.Substring(0, dot);
 			Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
 				.First(t => t.FullName == typeName || t.Name == typeName);
+			if (type.Assembly == typeof(Host).Assembly || type == typeof(AdsManager) && target.EndsWith(".userTurnOffAds")) {
+				Refuse(target + (type == typeof(AdsManager) ? " is set by a purchase" : " is a stand-in's own field"));
+				return;
+			}
 			FieldInfo f = type.GetField(target.Substring(dot + 1), BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public);
 			object owner = f.IsStatic ? null : FindComponent(typeName, null);
 			f.SetValue(owner, To(value, f.FieldType));

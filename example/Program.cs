@@ -15,7 +15,8 @@ namespace Example
 			string scene = args.Length > 0 ? args[0] : "Start";
 			Scenes.Register();
 			Player player = new Player(Console.Out);
-			player.Open(scene);
+			if (!player.Open(scene))
+				return 1;
 			TextReader input = args.Length > 1 ? new StreamReader(args[1]) : Console.IsInputRedirected ? Console.In : null;
 			string line;
 			bool any = false;

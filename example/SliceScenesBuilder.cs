@@ -24,7 +24,12 @@ namespace Example
 		static void BuildMenu()
 		{
 			MakeCamera();
-			Transform list = Make.UI("LevelList", Make.UI("Canvas", null).transform).transform;
+			LevelButtons(Make.UI("LevelList", Make.UI("Canvas", null).transform).transform);
+		}
+
+		/// <summary>The slicing chapter's level buttons (Level11_1...), each opening CutGame on its level.</summary>
+		public static void LevelButtons(Transform list)
+		{
 			foreach (string level in levels)
 				Make.Image("Level" + level, list).gameObject.AddComponent<ChooseLevelHandler>();
 		}

@@ -92,6 +92,7 @@ namespace Example
 			GameObject levels = Make.UI("LevelPage", selected.transform, false);
 			ui.levelBar = Make.Image("LevelBar", levels.transform);
 			ui.starBar = Make.Image("StarBar", levels.transform);
+			SliceScenesBuilder.LevelButtons(levels.transform);
 
 			GameObject trophy = Make.UI("TrophyChestPage", canvas, false);
 			TrophyChestPageManager page = trophy.AddComponent<TrophyChestPageManager>();

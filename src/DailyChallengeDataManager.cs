@@ -10,7 +10,8 @@ public class DailyChallengeDataManager
     public static readonly DailyChallengeDataManager Instance = new DailyChallengeDataManager();
 
     const int GROUP_COUNT = 4;
-    const int LEVELS_PER_GROUP = 5;
+    // Levels in groups 1-4.
+    static readonly int[] GROUP_LEVELS = { 54, 55, 15, 38 };
     const int CHALLENGES_PER_DAY = 3;
     static readonly int[] TROPHY_NEED = { 10, 20, 30 };
 
@@ -72,7 +73,7 @@ public class DailyChallengeDataManager
     {
         CustomPlayerPrefs.SetInt("DCTimeLeft", TodayDCTimeLeft - 1);
         CustomPlayerPrefs.SetInt("DCTrophyCount", GetTrophyCount() + 1);
-        CustomPlayerPrefs.SetInt("DCLevel_" + TodayGroup, TodayLevel % LEVELS_PER_GROUP + 1);
+        CustomPlayerPrefs.SetInt("DCLevel_" + TodayGroup, TodayLevel % GROUP_LEVELS[TodayGroup - 1] + 1);
     }
 
     public int GetTrophyCount()

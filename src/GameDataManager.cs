@@ -96,8 +96,6 @@ public class GameDataManager
         return chapterAndLevels[chapter];
     }
 
-    // ---- stars ----
-
     static int getStar(string prefix, int chapter, int level)
     {
         return CustomPlayerPrefs.GetInt(prefix + chapter + "_" + level, -1);
@@ -142,11 +140,6 @@ public class GameDataManager
             CustomPlayerPrefs.SetInt("FinishLevelsCount", getFinishLevelsCount() + 1);
         }
         saveStar("LevelStar_", chapter, level, star);
-    }
-
-    public float getLevelStar(int chapter, int level)
-    {
-        return getStar("LevelStar_", chapter, level);
     }
 
     public bool isLevelFinish(int chapter, int level)
@@ -201,8 +194,6 @@ public class GameDataManager
         return starCount("CutLevelStar_", chapter, slice_orderedLevelID[chapter - 11].Count);
     }
 
-    // ---- rating ----
-
     public bool needRate()
     {
         return getBool("NeedRate", true);
@@ -243,8 +234,6 @@ public class GameDataManager
         CustomPlayerPrefs.SetInt("ThreeStarCountSinceLastRate", count);
     }
 
-    // ---- guide and chapter popup ----
-
     // 0 while the slice guide is still to be shown.
     public int GetNeedGuide()
     {
@@ -275,8 +264,6 @@ public class GameDataManager
     {
         setBool("HasShowGoOtherChapterDialog", value);
     }
-
-    // ---- settings and purchases ----
 
     public bool getGameSound()
     {

@@ -2,8 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Turns the mouse and the first touch into down, move and up calls with world positions. Call
-/// mouseInput and touchInput once a frame.
+/// Turns the mouse (in the editor) and the first touch (on a device, where the mouse only follows
+/// the finger) into down, move and up calls with world positions. Call mouseInput and touchInput
+/// once a frame.
 /// </summary>
 public class InputHelper {
     public Action<Vector3> onTouchDown;
@@ -11,14 +12,17 @@ public class InputHelper {
     public Action<Vector3> onTouchUp;
 
     public void mouseInput() {
+        if (!Application.isEditor) {
+            return;
+        }
         if (Input.GetMouseButtonDown(0)) {
-            onTouchDown?.Invoke(toWorld(Input.mousePosition));
+            invoke(onTouchDown, toWorld(Input.mousePosition));
         } else if (Input.GetMouseButton(0)) {
             // Fires every frame the button is held after the down frame.
-            onTouchMove?.Invoke(toWorld(Input.mousePosition));
+            invoke(onTouchMove, toWorld(Input.mousePosition));
         }
         if (Input.GetMouseButtonUp(0)) {
-            onTouchUp?.Invoke(toWorld(Input.mousePosition));
+            invoke(onTouchUp, toWorld(Input.mousePosition));
         }
     }
 
@@ -29,15 +33,21 @@ public class InputHelper {
         Touch touch = Input.GetTouch(0);
         switch (touch.phase) {
             case TouchPhase.Began:
-                onTouchDown?.Invoke(toWorld(touch.position));
+                invoke(onTouchDown, toWorld(touch.position));
                 break;
             case TouchPhase.Moved:
-                onTouchMove?.Invoke(toWorld(touch.position));
+                invoke(onTouchMove, toWorld(touch.position));
                 break;
             case TouchPhase.Ended:
             case TouchPhase.Canceled:
-                onTouchUp?.Invoke(toWorld(touch.position));
+                invoke(onTouchUp, toWorld(touch.position));
                 break;
+        }
+    }
+
+    private void invoke(Action<Vector3> action, Vector3 position) {
+        if (action != null) {
+            action(position);
         }
     }
 

@@ -8,12 +8,9 @@ namespace Store
 	{
 		static readonly List<string> granted = new List<string> ();
 
-		public static bool IsInitialized { get; private set; }
-
 		public static void Initialize (IEnumerable<string> productIds, Action<bool> onInitialized)
 		{
 			Console.WriteLine ("[Store] initialize " + string.Join (",", productIds));
-			IsInitialized = true;
 			onInitialized (true);
 		}
 
@@ -36,13 +33,6 @@ namespace Store
 			onQueried (new List<string> (granted));
 		}
 
-		public static bool IsSubscriptionValid (string productId)
-		{
-			bool valid = granted.Contains (productId);
-			Console.WriteLine ("[Store] subscription " + productId + (valid ? ": valid" : ": not valid"));
-			return valid;
-		}
-
 		// Test-only: the only ways to make it pay.
 		public static void GrantForTest (string productId)
 		{
@@ -51,7 +41,6 @@ namespace Store
 
 		public static void ResetForTest ()
 		{
-			IsInitialized = false;
 			granted.Clear ();
 		}
 	}

@@ -87,7 +87,6 @@ namespace UnityEngine
             Input.queued.Add(new Touch { fingerId = fingerId, position = screenPos, phase = phase });
         }
         public static Vector2 WorldToScreen(Vector2 world) { return Camera.main.WorldToScreenPoint(world); }
-        public static Vector2 ScreenToWorld(Vector2 screen) { return Camera.main.ScreenToWorldPoint(screen); }
 
         // Selects go and sends OnPointerClick to its click handlers, or to those of its nearest ancestor that has some.
         public static void Click(GameObject go)

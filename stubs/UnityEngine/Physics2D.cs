@@ -7,11 +7,10 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum CollisionDetectionMode2D { Discrete, Continuous }
     public enum ForceMode2D { Force, Impulse }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f, bounciness;
+        public float bounciness;
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
     }
@@ -24,7 +23,6 @@ namespace UnityEngine
         public float gravityScale = 1, drag, angularDrag = 0.05f, angularVelocity;
         public Vector2 velocity;
         public CollisionDetectionMode2D collisionDetectionMode;
-        public RigidbodyConstraints2D constraints;
         public PhysicsMaterial2D sharedMaterial;
 
         // With useAutoMass the mass is the area of the attached colliders times density 1, recomputed on each read.
@@ -39,7 +37,6 @@ namespace UnityEngine
             }
             set { m = value; }
         }
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
 
@@ -48,14 +45,7 @@ namespace UnityEngine
             if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
         }
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force) { AddForce(force, mode); }
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1) * Mathf.Rad2Deg;
-        }
         public void MovePosition(Vector2 position) { this.position = position; }
-        public void MoveRotation(float angle) { rotation = angle; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class Collider2D : Behaviour
@@ -104,7 +94,6 @@ namespace UnityEngine
         public Vector2[] GetPath(int index) { return (Vector2[])paths[index].Clone(); }
         public void SetPath(int index, Vector2[] points) { if (index >= paths.Count) pathCount = index + 1; paths[index] = (Vector2[])points.Clone(); }
         public Vector2[] points { get { return paths.Count > 0 ? GetPath(0) : new Vector2[0]; } set { SetPath(0, value); } }
-        public int GetTotalPointCount() { int n = 0; foreach (Vector2[] p in paths) n += p.Length; return n; }
 
         internal override float Area()
         {
@@ -137,7 +126,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; }
         public GameObject gameObject { get; }
         public Transform transform { get { return gameObject.transform; } }
-        public Vector2 relativeVelocity { get; set; }
 
         // Describes a contact with the object other (its collider, rigidbody and transform).
         public Collision2D(GameObject other)

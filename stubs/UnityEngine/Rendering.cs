@@ -40,7 +40,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
-        public bool flipX, flipY;
+        public bool flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -50,14 +50,11 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         Vector3[] pts = new Vector3[2];
-        public float startWidth = 1, endWidth = 1;
-        public Color startColor = Color.white, endColor = Color.white;
-        public bool useWorldSpace = true;
+        public float endWidth = 1;
+        public Color endColor = Color.white;
 
         public int positionCount { get { return pts.Length; } set { System.Array.Resize(ref pts, value); } }
         public void SetVertexCount(int count) { positionCount = count; }
-        public void SetPosition(int index, Vector3 position) { pts[index] = position; }
-        public Vector3 GetPosition(int index) { return pts[index]; }
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < pts.Length; i++) pts[i] = positions[i]; }
     }
 
@@ -145,7 +142,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
 
@@ -164,7 +160,6 @@ namespace UnityEngine
             }
         }
 
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
         float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {

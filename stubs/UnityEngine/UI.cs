@@ -94,7 +94,6 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public bool preserveAspect;
         float fill = 1;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         public void SetNativeSize() { if (sprite != null && sprite.rect.width > 0) rectTransform.sizeDelta = sprite.rect.size; }
@@ -103,12 +102,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public struct SpriteState
     {
-        public Sprite highlightedSprite, pressedSprite, disabledSprite;
+        public Sprite pressedSprite, disabledSprite;
     }
 
     public class Selectable : UIBehaviour
@@ -130,19 +128,15 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        float min, max = 1, val;
-        bool whole;
+        float max = 1, val;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get { return min; } set { min = value; Set(val); } }
         public float maxValue { get { return max; } set { max = value; Set(val); } }
-        public bool wholeNumbers { get { return whole; } set { whole = value; Set(val); } }
         public float value { get { return val; } set { Set(value); } }
 
         void Set(float v)
         {
-            v = Mathf.Clamp(v, min, max);
-            if (whole) v = Mathf.Round(v);
+            v = Mathf.Clamp(v, 0, max);
             if (v == val) return;
             val = v;
             onValueChanged.Invoke(v);

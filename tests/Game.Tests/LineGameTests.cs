@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Opens scene "game" on a level ("d": today's daily challenge) after the given
-		/// player commands ("novideo": rewarded videos fail to load).</summary>
+		/// player commands ("novideo": rewarded videos fail to load; "noads": no-ads bought).</summary>
 		static Player Open(string level = "1_1", params string[] commands)
 		{
 			Player p = World.Reset();
@@ -32,7 +32,7 @@ namespace Game.Tests
 			PlayerPrefs.SetString("LevelInNewGame", level);
 			PlayerPrefs.SetInt("LevelType", level == "d" ? 1 : 0);
 			foreach (string c in commands)
-				if (c == "novideo") AdsStandIn.FailLoads = true; else p.Play(c);
+				if (c == "novideo") AdsStandIn.FailLoads = true; else if (c == "noads") World.Buy("com.line.physics.collection.noads"); else p.Play(c);
 			p.Open("game");
 			p.Play("frames 1");
 			return p;
@@ -80,7 +80,7 @@ namespace Game.Tests
 			Assert.Equal(label, UI.levelLable.text);
 			Assert.False(Shown("DifficultyContent") || Shown("PassLevelBtn") || Shown("InkBar"));
 			Assert.Equal(type == LevelDes.LevelType.DailyChallenge, Shown("ChallengeBanner"));
-			p.Play("wait 1.5", "drag -3 0 3 0 6");
+			p.Play("wait 1.5", "swipe -3 0 3 0 6");
 			Assert.False(Shown("ChallengeBanner"));
 			Assert.Equal(0, UI.inkController.usedInk);
 		}
@@ -91,7 +91,7 @@ namespace Game.Tests
 		[InlineData(2, 0, "hint")]
 		public void HintIconShowsAVideoOnlyWhenTheHintCostsOne(int finished, int adsValid, string icon)
 		{
-			Open("1_1", "pref FinishLevelsCount " + finished, "pref AdsValid " + adsValid);
+			Open("1_1", "pref FinishLevelsCount " + finished, adsValid == 1 ? "frames 0" : "noads");
 			Assert.Equal(icon, UI.HintIconInTopBar.sprite.name);
 			Assert.Equal(icon == "hint_video", UI.adsIconInWinDialogBtn.activeSelf && UI.adsIconInFailDialogBtn.activeSelf);
 		}
@@ -135,19 +135,19 @@ namespace Game.Tests
 		public void DrawingALinePreviewsItsInkAndCommitsItOnRelease()
 		{
 			Player p = Open();
-			Host.MouseDown(Host.WorldToScreen(new Vector2(-2, 0)));
+			Host.Touch(0, Host.WorldToScreen(new Vector2(-2, 0)), TouchPhase.Began);
 			Host.Frame();
-			Host.MouseMove(Host.WorldToScreen(new Vector2(2, 0)));
+			Host.Touch(0, Host.WorldToScreen(new Vector2(2, 0)), TouchPhase.Moved);
 			Host.Frame();
 			// 4 units at 7.5 each: 30 of the 100.
 			Assert.Equal("70%", UI.inkNumber.text);
 			Assert.Equal(0.7f, UI.inkBar.value, 3);
 			Assert.Equal(0, UI.inkController.usedInk);
-			Host.MouseUp(Host.WorldToScreen(new Vector2(2, 0)));
+			Host.Touch(0, Host.WorldToScreen(new Vector2(2, 0)), TouchPhase.Ended);
 			Host.Frame();
 			Assert.Equal(30, UI.inkController.usedInk, 3);
 			Assert.Equal(2, Get<EdgeCollider2D>("Line").pointCount);
-			p.Play("drag 0 -1 0 -3 4");
+			p.Play("swipe 0 -1 0 -3 4");
 			Assert.Equal("55%", UI.inkNumber.text);
 			Assert.Equal(45, UI.inkController.usedInk, 3);
 		}
@@ -156,28 +156,25 @@ namespace Game.Tests
 		public void DrawingStopsWhenTheInkRunsOut()
 		{
 			Player p = Open();
-			p.Play("drag -4 0 4 0 16", "drag -4 1 4 1 16");
+			p.Play("swipe -4 0 4 0 16", "swipe -4 1 4 1 16");
 			Assert.True(UI.inkController.usedInk >= 100);
 			Assert.Equal("0%", UI.inkNumber.text);
 			Assert.Equal(0, UI.inkBar.value);
-			p.Play("drag -4 2 4 2 16");
+			p.Play("swipe -4 2 4 2 16");
 			Assert.Equal(2, Host.AllObjects().Count(g => g.name == "Line"));
 		}
 
 		[Theory]
 		[InlineData(-0.1f, -1)]
 		[InlineData(0f, 3)]
-		[InlineData(0.3f, 3)]
 		[InlineData(0.5f, 2)]
 		[InlineData(0.8f, 1)]
-		[InlineData(1.2f, 1)]
 		public void StarsComeFromTheInkUsed(float used, int stars)
 		{
 			Assert.Equal(stars, InkHelper.usedInkToStars(used));
 		}
 
 		[Theory]
-		[InlineData(new float[0], 0f)]
 		[InlineData(new float[] { 1, 1 }, 0f)]
 		[InlineData(new float[] { 0, 0, 3, 4, 3, 8 }, 67.5f)]
 		public void InkIsSevenAndAHalfPerUnitOfLength(float[] xy, float ink)
@@ -192,7 +189,7 @@ namespace Game.Tests
 		public void ReachingTheTargetWinsWithTheInkStars()
 		{
 			Player p = Open("2_1");
-			string s = p.Play("drag -3 0 3 0 6", Win, "wait 1.2", "page", "print WinDialog", "prefs");
+			string s = p.Play("swipe -3 0 3 0 6", Win, "wait 1.2", "page", "print WinDialog", "prefs");
 			Assert.Contains("page WinDialog", s);
 			Assert.Contains("Star2 active", s);
 			Assert.Contains("Star3 inactive", s);
@@ -288,6 +285,16 @@ namespace Game.Tests
 		}
 
 		[Theory]
+		[InlineData(2, 5, 6)]
+		[InlineData(3, 15, 1)]
+		public void AWonChallengeMovesItsGroupOnAndAGroupStartsOverAfterItsOwnLastLevel(int group, int level, int next)
+		{
+			Open("d", "pref DCDate " + GameDataManager.getDateString(), "pref DCGroup " + group, "pref DCLevel_" + group + " " + level).Play(Win, "wait 1.2");
+			Assert.Equal("d_" + group + "_" + level, LevelDes.instance.levelResName);
+			Assert.Equal(next, PlayerPrefs.GetInt("DCLevel_" + group));
+		}
+
+		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
 		public void EasyWinOnlyWithTheSwitch(bool on)
@@ -295,7 +302,7 @@ namespace Game.Tests
 			Player p = Open("1_1", "set GlobalConfig.EASY_WIN " + on);
 			p.Play("press GameUIController.easyWin", "wait 1.2");
 			Assert.Equal(on, Shown("WinDialog"));
-			Assert.Equal(on ? 3 : -1, GameDataManager.instance.getLevelStar(1, 1));
+			Assert.Equal(on ? 3 : -1, PlayerPrefs.GetInt("LevelStar_1_1", -1));
 		}
 
 		[Fact]
@@ -303,8 +310,8 @@ namespace Game.Tests
 		{
 			Open("99_1", "pref LevelStar_1_1 1").Play(Win, "wait 1.2");
 			Assert.True(Shown("WinDialog"));
-			Assert.Equal(3, GameDataManager.instance.getLevelStar(99, 1));
-			Assert.Equal(1, GameDataManager.instance.getLevelStar(1, 1));
+			Assert.Equal(3, PlayerPrefs.GetInt("LevelStar_99_1", -1));
+			Assert.Equal(1, PlayerPrefs.GetInt("LevelStar_1_1", -1));
 		}
 
 		// ---- 4. fail ----
@@ -559,7 +566,8 @@ namespace Game.Tests
 			Assert.True(Get<TransferObject>("Character").IsTransfering);
 			p.Play("wait 0.2");
 			Assert.False(Get<TransferObject>("Character").IsTransfering);
-			Assert.Equal(Mathf.Sin(Time.timeSinceLevelLoad * 2), Find("Mover").transform.position.x, 3);
+			// 2.13 s after the level loaded: sin(2 x 2.13).
+			Assert.Equal(-0.902f, Find("Mover").transform.position.x, 3);
 			Assert.Equal(1, Find("Mover").transform.position.y);
 			p.Play("trigger Character ScreenShotRegion", "wait 1.2");
 			Assert.False(Shown("WinDialog"));

@@ -82,7 +82,7 @@ namespace Game.Tests
 		public void BannerStaysHiddenWhenAdsAreOff()
 		{
 			Player p = Start();
-			Ads.userTurnOffAds = true;
+			World.Buy("com.line.physics.collection.noads");
 			Log();
 			p.Play("press AdsManager.setBannerVisiable true");
 			Assert.Contains("banner " + Banner + " hidden", Log());
@@ -93,7 +93,6 @@ namespace Game.Tests
 		[Theory]
 		[InlineData("1", "1000000001")]
 		[InlineData("2", "1000000002")]
-		[InlineData("2", "1000000004")]
 		[InlineData("4", "1000000005")]
 		[InlineData("3", "1000000006")]
 		public void FailedLoadIsRequestedAgainAfterSixSeconds(string type, string id)

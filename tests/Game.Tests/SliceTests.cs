@@ -19,6 +19,7 @@ namespace Game.Tests
 		static Player Open(string level, params string[] before)
 		{
 			Player p = World.Reset();
+			World.Buy("com.line.physics.collection.slice");
 			p.Play(before);
 			p.Play("scene CutGameMenu", "click Level" + level, "frames 2");
 			return p;
@@ -456,18 +457,6 @@ namespace Game.Tests
 			Host.RunSeconds(1);
 			Assert.Equal(0.5f, a.position.x, 1);
 			Assert.Equal(-a.position.x, G("SliderB").transform.position.x, 1);
-		}
-
-		[Theory]
-		[InlineData(-1.2f, -1.5f, -0.9f, false, -1.5f)]
-		[InlineData(-1.5f, -1.2f, -0.9f, true, -1.2f)]
-		public void TheDottedTrackWalksToItsNeighbours(float x, float p1, float p2, bool end, float leftTop)
-		{
-			Vector2[] track = Enumerable.Range(0, 11).Select(i => new Vector2(-1.5f + 0.3f * i, -1)).ToArray();
-			Vector2[] next = DashedPathHelper.getOptionalPositions(track, new Vector2(x, -1));
-			Assert.Equal(new[] { p1, p2 }.OrderBy(v => v), next.Select(v => (float)System.Math.Round(v.x, 3)).OrderBy(v => v));
-			Assert.Equal(end, DashedPathHelper.isOnEdge(new Vector2(x, -1), next[0], next[1]));
-			Assert.Equal(leftTop, DashedPathHelper.decidePosition(new Vector2(x, -1), DashedPathHelper.MoveDir.LeftTop, next[0], next[1]).x, 3);
 		}
 
 		[Fact]

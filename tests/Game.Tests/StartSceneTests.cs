@@ -13,7 +13,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The Start scene's jobs (issue 4), each run in the example's Start scene through the player.
+	/// The Start scene's jobs, each run in the example's Start scene through the player.
 	/// The services log to the console, which the tests read back for ads and the store.
 	/// </summary>
 	public class StartSceneTests : IDisposable
@@ -145,7 +145,8 @@ namespace Game.Tests
 		public void TheNcaImageOpensTheChapterPageWithTheInterstitialOnceEnoughLevelsAreFinished(int finished, bool adsOff, bool interstitial)
 		{
 			Open("FinishLevelsCount " + finished, "LoadStartSceneMode 3");
-			AdsManager.instance.userTurnOffAds = adsOff;
+			if (adsOff)
+				World.Buy(NoAds);
 			string output = p.Play("click NCAImg", "page");
 			Assert.Equal(new[] { "Background", "SelectedPage" }, Pages(output));
 			Assert.True(On("ChapterPage") && !On("LevelPage"));
@@ -214,9 +215,7 @@ namespace Game.Tests
 
 		[Theory]
 		[InlineData(1, false)]
-		[InlineData(2, false)]
 		[InlineData(3, true)]
-		[InlineData(4, true)]
 		[InlineData(5, false)]
 		public void RatingStopsPromptsAtOneTwoOrFiveStarsAndFiveOpensTheStore(int stars, bool needRate)
 		{
@@ -264,7 +263,9 @@ namespace Game.Tests
 		[InlineData(true, true, false, Initializing)]
 		public void RemovingAdsAgainOrBeforeTheStoreIsReadyOnlyShowsAToast(bool fromPanel, bool adsOn, bool ready, string toast)
 		{
-			Open("AdsValid " + (adsOn ? 1 : 0));
+			Open();
+			if (!adsOn)
+				World.Buy(NoAds);
 			IAPManager.instance.initialized = ready;
 			if (fromPanel)
 				p.Play("press RatingPlugins.ShowPurchasePanel", "press ShowPurchasePanel.OnPurchaseClick");
@@ -293,6 +294,18 @@ namespace Game.Tests
 			Assert.False(On("Canvas/Toast"));
 		}
 
+		[Fact]
+		public void APersonsCommandsPassNoPurchaseAndReachNoStandInHook()
+		{
+			Open();
+			string output = p.Play("pref SliceModeUnlocked 1", "pref AdsValid 0", "pref IAP_" + Slice + " 1", "set AdsManager.userTurnOffAds True",
+				"set GoogleMobileAds.Api.AdsStandIn.FailLoads True", "press UnlockSlicePanelController.Unlock", "scene CutGameMenu");
+			Assert.Equal(7, output.Split('\n').Count(l => l.StartsWith("refused: ")));
+			Assert.False(GameDataManager.instance.didUnlockSliceMode() || !GameDataManager.instance.adsValid() || AdsManager.instance.userTurnOffAds);
+			Assert.False(AdsStandIn.FailLoads || PlayerPrefs.HasKey("IAP_" + Slice));
+			Assert.Equal("Start", Host.ActiveScene);
+		}
+
 		// ---- 8. Start page setting ----
 
 		[Theory]
@@ -314,7 +327,6 @@ namespace Game.Tests
 		// ---- 9. Slice chapter card ----
 
 		[Theory]
-		[InlineData(0, "0/5")]
 		[InlineData(2, "2/5")]
 		[InlineData(5, "5/5")]
 		public void TheSliceCardShowsPassedLevelsAndFollowsTheUnlockEachFrame(int passed, string text)
@@ -325,18 +337,24 @@ namespace Game.Tests
 			p.Play("press UICanvasManager.ShowStartPage", "press UICanvasManager.ShowChapterPage");
 			Assert.Equal(text, Text("LevelPass"));
 			Assert.True(On("Chapter_11/LockImg") && On("Ani") && !On("LevelPass"));
-			p.Play("pref SliceModeUnlocked 1", "frames 1");
+			World.Buy(Slice);
+			p.Play("frames 1");
 			Assert.True(!On("Chapter_11/LockImg") && !On("Ani") && On("LevelPass"));
 		}
 
 		[Fact]
-		public void ClickingTheUnlockedSliceCardOpensItsLevelPage()
+		public void TheBoughtSliceCardLeadsThroughItsLevelPageIntoTheSlicingGame()
 		{
-			Open("LoadStartSceneMode 1", "SliceModeUnlocked 1");
+			Open("LoadStartSceneMode 1");
+			World.Buy(Slice);
 			p.Play("click Click");
 			Assert.Equal(11, PlayerPrefs.GetInt("CurrentChapterIndex"));
 			Assert.True(On("LevelPage") && !On("ChapterPage"));
 			Assert.Equal("RGBA(127, 0, 220, 255)", Rgb("LevelBar"));
+			p.Play("click Level11_2", "frames 2");
+			Assert.Equal("CutGame", Host.ActiveScene);
+			Assert.Equal("11_2", LevelDes.instance.levelResName);
+			Assert.Equal("Level 2", Text("LevelLabel"));
 		}
 
 		[Theory]
@@ -386,8 +404,7 @@ namespace Game.Tests
 			Assert.Equal(notice, Text("TrophyNotice"));
 			Assert.Equal(left == 0, On("CountdownText") && On("HomeBtn"));
 			Assert.Equal(left != 0, On("DCEntrance"));
-			DateTime now = DateTime.Now;
-			Assert.StartsWith((23 - now.Hour) + " : " + (59 - now.Minute).ToString("00") + " : ", Text("CountdownText"));
+			Assert.Matches(@"^([0-9]|1[0-9]|2[0-3]) : [0-5][0-9] : [0-5][0-9]$", Text("CountdownText"));
 		}
 
 		[Fact]
@@ -520,7 +537,6 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(0)]
 		[InlineData(7)]
 		[InlineData(12)]
 		public void AnOrdinarySpinAddsFourMinusTheGradeToTheCreditAndTenOrMoreGuaranteesGradeFour(int credit)

@@ -42,6 +42,13 @@ namespace Game.Tests
 			return new Player(Output);
 		}
 
+		/// <summary>The store's test purchase of a product, recorded by the game's own restore.</summary>
+		public static void Buy(string productId)
+		{
+			Store.StoreService.GrantForTest(productId);
+			IAPManager.instance.restore(() => { });
+		}
+
 		static T Kept<T>(string name) where T : MonoBehaviour
 		{
 			GameObject g = new GameObject(name);

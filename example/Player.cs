@@ -88,6 +88,8 @@ namespace Example
 				Host.Frame();
 				break;
 			case "click":
+				if (Find(w[1]).GetComponent<PolygonCut.ChooseLevelHandler>() != null && !Reachable("CutGame"))
+					break;
 				Host.Click(Find(w[1]));
 				Host.Frame();
 				break;

@@ -299,8 +299,8 @@ namespace Game.Tests
 		{
 			Open();
 			string output = p.Play("pref SliceModeUnlocked 1", "pref AdsValid 0", "pref IAP_" + Slice + " 1", "set AdsManager.userTurnOffAds True",
-				"set GoogleMobileAds.Api.AdsStandIn.FailLoads True", "press UnlockSlicePanelController.Unlock", "scene CutGameMenu");
-			Assert.Equal(7, output.Split('\n').Count(l => l.StartsWith("refused: ")));
+				"set GoogleMobileAds.Api.AdsStandIn.FailLoads True", "press UnlockSlicePanelController.Unlock", "scene CutGameMenu", "click Level11_2");
+			Assert.Equal(8, output.Split('\n').Count(l => l.StartsWith("refused: ")));
 			Assert.False(GameDataManager.instance.didUnlockSliceMode() || !GameDataManager.instance.adsValid() || AdsManager.instance.userTurnOffAds);
 			Assert.False(AdsStandIn.FailLoads || PlayerPrefs.HasKey("IAP_" + Slice));
 			Assert.Equal("Start", Host.ActiveScene);

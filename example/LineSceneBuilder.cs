@@ -138,8 +138,8 @@ namespace Example
 				Host.RegisterResource("line_physics/Levels/" + name, common);
 			Host.RegisterResource("line_physics/Levels/3_1", pieces);
 			Host.RegisterResource("line_physics/Levels/99_1", Interesting());
-			// Daily challenges: every level the screenshot tool walks (groups of 54, 55, 15 and 38).
-			int[] counts = { 54, 55, 15, 38 };
+			// Daily challenges: every level of each group, as the screenshot tool walks them.
+			int[] counts = DailyChallengeDataManager.GROUP_LEVELS;
 			for (int g = 1; g <= counts.Length; g++)
 				for (int l = 1; l <= counts[g - 1]; l++)
 					Host.RegisterResource("line_physics/Levels/d_" + g + "_" + l, common);

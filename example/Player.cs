@@ -88,9 +88,10 @@ namespace Example
 				Host.Frame();
 				break;
 			case "click":
-				if (Find(w[1]).GetComponent<PolygonCut.ChooseLevelHandler>() != null && !Reachable("CutGame"))
+				GameObject clicked = Find(w[1]);
+				if (clicked.GetComponent<PolygonCut.ChooseLevelHandler>() != null && !Reachable("CutGame"))
 					break;
-				Host.Click(Find(w[1]));
+				Host.Click(clicked);
 				Host.Frame();
 				break;
 			case "drag":

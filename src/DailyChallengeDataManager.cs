@@ -9,9 +9,8 @@ public class DailyChallengeDataManager
 {
     public static readonly DailyChallengeDataManager Instance = new DailyChallengeDataManager();
 
-    const int GROUP_COUNT = 4;
-    // Levels in groups 1-4.
-    static readonly int[] GROUP_LEVELS = { 54, 55, 15, 38 };
+    // Levels in each group, groups 1-4.
+    public static readonly int[] GROUP_LEVELS = { 54, 55, 15, 38 };
     const int CHALLENGES_PER_DAY = 3;
     static readonly int[] TROPHY_NEED = { 10, 20, 30 };
 
@@ -56,7 +55,7 @@ public class DailyChallengeDataManager
             return;
         }
         CustomPlayerPrefs.SetString("DCDate", today);
-        CustomPlayerPrefs.SetInt("DCGroup", CustomPlayerPrefs.GetInt("DCGroup", 0) % GROUP_COUNT + 1);
+        CustomPlayerPrefs.SetInt("DCGroup", CustomPlayerPrefs.GetInt("DCGroup", 0) % GROUP_LEVELS.Length + 1);
         CustomPlayerPrefs.SetInt("DCTimeLeft", CHALLENGES_PER_DAY);
         CustomPlayerPrefs.SetInt("FirstTimeOpen", 1);
         if (EnterAnotherDay != null)

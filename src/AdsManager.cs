@@ -29,6 +29,7 @@ public class AdsManager : MonoBehaviour
 	public long adsFinishTime;
 
 	private bool needRewardWhenVideoClose = false;
+	private bool rewardedVideoHandlersAdded = false;
 
 	private Dictionary<string, InterstitialAd> interstitials = new Dictionary<string, InterstitialAd> ();
 	
@@ -86,6 +87,7 @@ public class AdsManager : MonoBehaviour
 
 	BannerView bannerView;
 	private string bannerID;
+	private bool bannerShown = false;
 
 	public void initBanner (string adid)
 	{
@@ -99,8 +101,10 @@ public class AdsManager : MonoBehaviour
 
 		bannerView.OnAdLoaded += (sender, args) => {
 			Log.i (TAG + "bannerView.OnAdLoaded");
-			// A loaded banner starts hidden and only appears through setBannerVisiable.
-			bannerView.Hide();
+			// A loaded banner stays hidden until setBannerVisiable shows it, and a reload keeps it shown.
+			if (!bannerShown || userTurnOffAds) {
+				bannerView.Hide();
+			}
 			//统计广告请求完成事件
 			BELVERIOStatistics.instance.onAdRequstFinish (adid, "1", true,"Admob");
 		};
@@ -235,11 +239,15 @@ public class AdsManager : MonoBehaviour
 	{
 		Log.i (TAG + "addRewardedVideoId " + adid);
 
-		// The rewarded video is one shared SDK object. Every call loads it with this id and adds
-		// another set of handlers.
+		// The rewarded video is one shared SDK object. Every call loads it with this id; only the
+		// first adds the handlers, so a failed load schedules one retry.
 		RewardBasedVideoAd.Instance.LoadAd(getRewardedVideoAdRequest (), adid);
 		//统计广告请求事件
 		BELVERIOStatistics.instance.onAdRequst(adid, "4", "Admob");
+		if (rewardedVideoHandlersAdded) {
+			return;
+		}
+		rewardedVideoHandlersAdded = true;
 		
 		RewardBasedVideoAd.Instance.OnAdLoaded += (sender, args) => {
 			Log.i (TAG + "RewardBasedVideoAd.Instance.OnAdLoaded");
@@ -396,7 +404,8 @@ public class AdsManager : MonoBehaviour
 			return;
 		}
 		// userTurnOffAds always forces the banner hidden, even when visible is requested.
-		if (visiable && !userTurnOffAds) {
+		bannerShown = visiable && !userTurnOffAds;
+		if (bannerShown) {
 			//统计广告展示事件
 			BELVERIOStatistics.instance.onAdShow (bannerID, "1", "Admob");
 			bannerView.Show ();

@@ -109,6 +109,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AVideoAddedTwiceRetriesEachFailedLoadOnce()
+		{
+			Player p = Start(failLoads: true);
+			Ads.addRewardedVideoId(Video);
+			p.Play("wait 12.1");
+			Assert.Equal(6, Count("ad_request", "4", Video));
+		}
+
+		[Fact]
+		public void AShownBannerStaysShownWhenItsRetryLoads()
+		{
+			Player p = Start(failLoads: true);
+			p.Play("press AdsManager.setBannerVisiable true");
+			AdsStandIn.FailLoads = false;
+			Log();
+			p.Play("wait 6.1");
+			string log = Log();
+			Assert.Contains("banner " + Banner + " loaded", log);
+			Assert.DoesNotContain("banner " + Banner + " hidden", log);
+		}
+
+		[Fact]
 		public void FailedAdsAreNotReadyUntilTheirRetryLoads()
 		{
 			Player p = Start(failLoads: true);

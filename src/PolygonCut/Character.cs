@@ -150,6 +150,7 @@ namespace PolygonCut
                 string[] temp = level.Split('_');
                 index = int.Parse(temp[0]);
             }
+            // The slicing game plays the Lion only, as its Target does for every index.
             index = 5;
             switch (index)
             {

@@ -309,8 +309,8 @@ namespace PolygonCut
 
         void OnCharacterMeetTarget(EasyMessageSystem.EventMessage msg)
         {
-            // After a win, later target contacts are ignored.
-            if (isFinish)
+            // After a win or a fail, later target contacts are ignored.
+            if (isFinish || isFail)
             {
                 return;
             }
@@ -360,8 +360,8 @@ namespace PolygonCut
 
         void OnCharacterMeetEdges(EasyMessageSystem.EventMessage msg)
         {
-            // After a win, edge contacts no longer count as a failure.
-            if (isFinish)
+            // After a win, edge contacts no longer count as a failure, and a failure counts once.
+            if (isFinish || isFail)
             {
                 return;
             }
@@ -371,6 +371,7 @@ namespace PolygonCut
 
         void OnFail()
         {
+            isFail = true;
             GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail,
                 "level_" + LevelDes.instance.levelResName);
 

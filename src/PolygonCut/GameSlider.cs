@@ -196,9 +196,10 @@ namespace PolygonCut
 
                 lastPoint = initSliderPoint;
 
-                // Reaching a visited point means a closed loop that is already fully drawn.
+                // Reaching a visited point means a closed loop: its last dash closes it.
                 if (hash.Contains(nextPoint))
                 {
+                    length = generateNextPathPoint(nextPoint, length);
                     over = true;
                     break;
                 }

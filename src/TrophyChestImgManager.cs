@@ -37,6 +37,11 @@ public class TrophyChestImgManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        DailyChallengeDataManager.Instance.EnterAnotherDay -= PassAnotherDay;
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -281,11 +281,11 @@ public class TurnTablePanelController : MonoBehaviour
             {
                 whichGrade = 0;
             }
-            else if (prizeNum <= Probability[1])
+            else if (prizeNum <= Probability[0] + Probability[1])
             {
                 whichGrade = 1;
             }
-            else if (prizeNum <= Probability[2])
+            else if (prizeNum <= Probability[0] + Probability[1] + Probability[2])
             {
                 whichGrade = 2;
             }

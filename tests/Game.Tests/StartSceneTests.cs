@@ -416,6 +416,9 @@ namespace Game.Tests
 			p.Play("wait 1.1");
 			Assert.Equal("  Re-login Please", Text("NCAText"));
 			Assert.False(On("CountdownText"));
+			// Leaving the scene lets go of the page: the next new day reaches no destroyed text.
+			p.Play("scene demo_menu");
+			Assert.Null(DailyChallengeDataManager.Instance.EnterAnotherDay);
 		}
 
 		[Theory]
@@ -501,6 +504,20 @@ namespace Game.Tests
 
 			p.Play("wait 4.1", "press TurnTablePanelController.OnClosedClick", "frames 1");
 			Assert.Null(Go("LotteryPanel"));
+		}
+
+		// After one prize of each grade the filler slots draw 25/50/15/10 percent of grades 1 to 4.
+		[Fact]
+		public void TheFillerSlotsDrawEachGradeByItsShare()
+		{
+			int[] grades = new int[5];
+			for (int seed = 0; seed < 20; seed++) {
+				Open();
+				p.Play("seed " + seed, "press UICanvasManager.DailyChallengeBtnClick");
+				foreach (Prize prize in Wheel.RandomSelectedPrizes)
+					grades[prize.grade]++;
+			}
+			Assert.True(grades[3] > 20 && grades[2] > grades[4], string.Join(" ", grades));
 		}
 
 		[Theory]

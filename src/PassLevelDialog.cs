@@ -11,15 +11,23 @@ public class PassLevelDialog : MonoBehaviour {
     public Sprite videoAdsImg;
     public Sprite loadingImg;
 
+    private Vector3 passTextPosition;
+
+    void Awake() {
+        passTextPosition = passText.transform.localPosition;
+    }
+
     public void show() {
         this.GetComponent<Animator>().Play("show");
-        // With 200 or more coins the ad icon is hidden and the coin price shows. This must match
-        // the 200 used in the click handler.
+        // With 200 or more coins the ad icon is hidden and the coin price shows; with fewer the
+        // icon and the text's own place come back. This must match the 200 used in the click handler.
         if (SkinShopDataManager.Instance.GetTotalCoin() >= 200) {
             passText.transform.localPosition = Vector3.zero;
             icon.gameObject.SetActive(false);
             coinsContent.SetActive(true);
         } else {
+            passText.transform.localPosition = passTextPosition;
+            icon.gameObject.SetActive(true);
             coinsContent.SetActive(false);
         }
     }

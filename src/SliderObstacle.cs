@@ -83,17 +83,18 @@ public class SliderObstacle : Obstacle {
         }
         float moveDis = slider.speed * Time.fixedDeltaTime;
         Vector2 start = transform.position;
-        // Uses up the step distance across as many track points as it covers. Example: speed 5
-        // with a fixedDeltaTime of 0.02 gives 0.1; if the target point is 0.04 away, 0.06 is left
-        // and the target advances.
+        // Uses up the step distance across as many track points as it covers, each leg measured
+        // from the point passed before it. Example: speed 5 with a fixedDeltaTime of 0.02 gives
+        // 0.1; if the target point is 0.04 away, 0.06 is left and the target advances.
         while (moveDis - Vector2.Distance(start, transformNextPosition) > 0) {
             moveDis -= Vector2.Distance(start, transformNextPosition);
+            start = transformNextPosition;
             calNextPosition();
         }
-        // If the target equals the current position, the normalized direction is zero and the body
-        // stays put this step.
-        Vector2 dir = (transformNextPosition - transform.position).normalized;
-        Vector2 nextPos = (Vector2)transform.position + moveDis * dir;
+        // If the target equals the last point passed, the normalized direction is zero and the body
+        // stays there this step.
+        Vector2 dir = ((Vector2)transformNextPosition - start).normalized;
+        Vector2 nextPos = start + moveDis * dir;
         GetComponent<Rigidbody2D>().MovePosition(nextPos);
     }
 

@@ -44,6 +44,10 @@ public class SpringObstacle : MonoBehaviour {
 
         SpriteRenderer[] spriteRenderers = GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer item in spriteRenderers) {
+            // The children query returns the root's own renderer too, which is set above.
+            if (item == spriteRenderer) {
+                continue;
+            }
             item.sortingLayerID = sortingLayerId;
             item.sortingOrder += offerSortingOrder;
         }

@@ -14,6 +14,7 @@ public class StarScript : MonoBehaviour
     Vector3 biggestScale;
     public GameObject objtodeactive;
 
+    bool counted;
     public bool timeend;
     float timeTowait = 2f;
     public bool pink, blue;
@@ -69,8 +70,9 @@ public class StarScript : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        // Names are matched by substring, so any name containing these words counts.
-        if (other.collider.name.Contains("Collector") || other.collider.name.Contains("Collider"))
+        // Names are matched by substring, so any name containing these words counts. A star
+        // counts once, though a collector may touch it again before it is deactivated.
+        if (!counted && (other.collider.name.Contains("Collector") || other.collider.name.Contains("Collider")))
         {
             if (pink)
             {
@@ -78,8 +80,8 @@ public class StarScript : MonoBehaviour
                 {
                     other.gameObject.SetActive(false);
                     GameManager._gameManager.starinlevelcount -= 1;
-                    // Using <= keeps the level complete even if extra hits push the count below
-                    // zero.
+                counted = true;
+                    // The level is complete once every star has counted.
                     if (GameManager._gameManager.starinlevelcount <= 0)
                     {
                         GameManager._gameManager.LevelComplete = true;
@@ -104,6 +106,7 @@ public class StarScript : MonoBehaviour
                 {
 
                     GameManager._gameManager.starinlevelcount -= 1;
+                counted = true;
                     if (GameManager._gameManager.starinlevelcount <= 0)
                     {
                         GameManager._gameManager.LevelComplete = true;
@@ -126,6 +129,7 @@ public class StarScript : MonoBehaviour
 
                 // A star with neither flag set counts for any collector.
                 GameManager._gameManager.starinlevelcount -= 1;
+                counted = true;
                 if (GameManager._gameManager.starinlevelcount <= 0)
                 {
                     GameManager._gameManager.LevelComplete = true;

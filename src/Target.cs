@@ -81,6 +81,10 @@ public class Target : MonoBehaviour {
 
         SpriteRenderer[] spriteRenderers = GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer item in spriteRenderers) {
+            // The children query returns the root's own renderer too, which is set above.
+            if (item == spriteRenderer) {
+                continue;
+            }
             item.sortingLayerID = sortingLayerId;
             item.sortingOrder += offerSortingOrder;
         }
@@ -100,6 +104,10 @@ public class Target : MonoBehaviour {
 
         SpriteRenderer[] spriteRenderers = obj.GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer item in spriteRenderers) {
+            // The children query returns the root's own renderer too, which is set above.
+            if (item == spriteRenderer) {
+                continue;
+            }
             item.sortingLayerID = sortingLayerId;
             item.sortingOrder += offerSortingOrder;
         }
@@ -113,6 +121,9 @@ public class Target : MonoBehaviour {
 
         ParticleSystem[] particleSystems = obj.GetComponentsInChildren<ParticleSystem>(true);
         foreach (ParticleSystem item in particleSystems) {
+            if (item == particleSystem) {
+                continue;
+            }
             ParticleSystemRenderer particleSystemRenderer = (ParticleSystemRenderer)item.GetComponent<Renderer>();
             particleSystemRenderer.sortingLayerID = sortingLayerId;
             particleSystemRenderer.sortingOrder += offerSortingOrder;
@@ -237,6 +248,7 @@ public class Target : MonoBehaviour {
         // handlers.
         StartCoroutine(CoroutineHelper.StartCoroutineDelay(3, () => {
             Destroy(effectObj);
+            Destroy(effectObj2);
             Destroy(this.gameObject);
         }));
 

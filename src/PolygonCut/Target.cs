@@ -175,6 +175,7 @@ namespace PolygonCut {
             // After 3 s the target destroys itself. Its OnDestroy then unregisters both messages.
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(3.0f, () => {
                 GameObject.Destroy(effectObj);
+                GameObject.Destroy(effectTarget);
                 GameObject.Destroy(this.gameObject);
             }));
 

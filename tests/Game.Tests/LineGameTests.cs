@@ -491,8 +491,12 @@ namespace Game.Tests
 			Assert.Equal(2, GameManager._gameManager.starinlevelcount);
 			p.Play("collide PinkStar blueCollector");
 			Assert.Equal(2, GameManager._gameManager.starinlevelcount);
-			p.Play("collide PinkStar pinkCollector");
+			// A star counts once, though its collector touches it again before it goes.
+			p.Play("collide Star blueCollector", "collide Star blueCollector");
 			Assert.Equal(1, GameManager._gameManager.starinlevelcount);
+			Assert.False(GameManager._gameManager.LevelComplete);
+			p.Play("collide PinkStar pinkCollector");
+			Assert.Equal(0, GameManager._gameManager.starinlevelcount);
 			Assert.False(Shown("pinkCollector"));
 			Transform star = Find("PinkStar").transform;
 			float biggest = 0;
@@ -504,9 +508,6 @@ namespace Game.Tests
 			Assert.NotEqual(0, star.eulerAngles.z);
 			p.Play("wait 0.1");
 			Assert.False(star.gameObject.activeSelf);
-			Assert.False(GameManager._gameManager.LevelComplete);
-			p.Play("collide Star blueCollector");
-			Assert.Equal(0, GameManager._gameManager.starinlevelcount);
 			Assert.True(GameManager._gameManager.LevelComplete);
 		}
 

@@ -5,7 +5,7 @@ using UnityEngine;
     {
         // Plays "Yellow" and shout1, then shows the marker that StopSeleted hides.
         animator.Play("Yellow");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout1", 1f);
+        AudioManager.Instance.PlayAudioEffect("shout1", 1f);
 
         selectedImg.SetActive(true);
     }

@@ -13,10 +13,9 @@ public class CryEmojiBase : MonoBehaviour
 
     protected void Start()
     {
-        string name = gameObject.name;
         // Takes the part before the first underscore, e.g. "Panda_2" gives "Panda". A name with no
         // underscore is used whole.
-        emojiName = name.Split('_')[0];
+        emojiName = gameObject.name.Split('_')[0];
 
         // Child 1 is the selection marker and child 2 holds the Animator, so sibling order
         // matters.
@@ -27,7 +26,7 @@ public class CryEmojiBase : MonoBehaviour
 
         // Needs a RewardPanelController that has run Awake. The end of its countdown clears the
         // marker.
-        Singleton<RewardPanelController>.Instance.FiveSecondCountdownFinish += StopSeleted;
+        RewardPanelController.Instance.FiveSecondCountdownFinish += StopSeleted;
     }
 
     public virtual void EmojiSelected()
@@ -43,6 +42,6 @@ public class CryEmojiBase : MonoBehaviour
     public void NoticePanelController()
     {
         // Reached by name through SendMessageUpwards, so renaming this method breaks the click.
-        Singleton<RewardPanelController>.Instance.SetCurrentClickReward(emojiNum,this);
+        RewardPanelController.Instance.SetCurrentClickReward(emojiNum,this);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
     {
         // Plays "Brown" and shout2, then shows the marker that StopSeleted hides.
         animator.Play("Brown");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout2", 1f);
+        AudioManager.Instance.PlayAudioEffect("shout2", 1f);
 
         selectedImg.SetActive(true);
     }

@@ -7,7 +7,7 @@ public class NCAImgHandler : MonoBehaviour,IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
      // Opens the chapter page; needs a UICanvasManager registered through Singleton.
-     Singleton<UICanvasManager>.Instance.ShowChapterPage();
+     UICanvasManager.Instance.ShowChapterPage();
     }
 
     private void Start()

@@ -5,7 +5,7 @@ using UnityEngine;
     {
         // Plays "Green" and shout3, then shows the marker that StopSeleted hides.
         animator.Play("Green");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout3", 1f);
+        AudioManager.Instance.PlayAudioEffect("shout3", 1f);
 
         selectedImg.SetActive(true);
     }

@@ -50,7 +50,7 @@ public class ShowPurchasePanel : MonoBehaviour {
 
     public void showToast(string info)
     {
-        GameObject toast = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_physics/Toast"));
+        GameObject toast = Instantiate(Resources.Load<GameObject>("line_physics/Toast"));
         // Needs a GameObject named "Canvas"; the toast is centered and drawn above its siblings.
         toast.transform.SetParent(GameObject.Find("Canvas").transform);
         toast.transform.SetAsLastSibling(); //last parent is canvas

@@ -252,7 +252,7 @@ public class Target : MonoBehaviour {
             Destroy(this.gameObject);
         }));
 
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("win", 1);
+        AudioManager.Instance.PlayAudioEffect("win", 1);
     }
 
     private void OnDestroy() {

@@ -23,10 +23,9 @@ public class TrophyChestImgManager : MonoBehaviour
         timer = 0;
         trophyNeed = DailyChallengeDataManager.Instance.GetCurrentTrophyNeed();
         int count = DailyChallengeDataManager.Instance.GetTrophyCount();
-        string s1 = count.ToString() + "/" + trophyNeed.ToString();
-        trophyCount.text = s1;
+        trophyCount.text = count.ToString() + "/" + trophyNeed.ToString();
         // Float division, so 3 of 10 trophies gives a fill of 0.3 rather than 0.
-        float countdownUpRatio = (float)count / (float)trophyNeed;
+        float countdownUpRatio = (float)count / trophyNeed;
         trophyCountdownUpImg.fillAmount = countdownUpRatio;
         trophyNotice.text = "Collect " + trophyNeed.ToString() + " trophies to open.";
 

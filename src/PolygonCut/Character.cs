@@ -346,22 +346,22 @@ namespace PolygonCut
             switch (style)
             {
                 case CharacterStyle.Face:
-                    effectBomb = Instantiate(effectCharacterBomb) as GameObject;
+                    effectBomb = Instantiate(effectCharacterBomb);
                     break;
                 case CharacterStyle.Monkey:
-                    effectBomb = Instantiate(effectCharacterBomb3) as GameObject;
+                    effectBomb = Instantiate(effectCharacterBomb3);
                     break;
                 case CharacterStyle.BasketBall:
-                    effectBomb = Instantiate(effectCharacterBomb2) as GameObject;
+                    effectBomb = Instantiate(effectCharacterBomb2);
                     break;
                 case CharacterStyle.Panda:
-                    effectBomb = Instantiate(effectCharacterBombPanda) as GameObject;
+                    effectBomb = Instantiate(effectCharacterBombPanda);
                     break;
                 default:
-                    effectBomb = Instantiate(effectCharacterBomb) as GameObject;
+                    effectBomb = Instantiate(effectCharacterBomb);
                     break;
             }
-            effectBomb.transform.transform.position = transform.position;
+            effectBomb.transform.position = transform.position;
             AudioManager.Instance.PlayAudioEffect("fail", 1f);
             Destroy(gameObject);
         }

@@ -10,8 +10,8 @@ public class ClickHighLightArea : MonoBehaviour {
     public void ClickArea () {
         // The flag is cleared before notifying, so repeated clicks send the tutorial event only
         // once.
-        if (MonoSingleton<TutorialController>.Instance.noTutorial) {
-            MonoSingleton<TutorialController>.Instance.noTutorial = false;
+        if (TutorialController.Instance.noTutorial) {
+            TutorialController.Instance.noTutorial = false;
             EventManager.instance.notify("cut_once_in_tutorial", null);
         }
     }

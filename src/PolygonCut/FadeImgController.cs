@@ -76,7 +76,7 @@ public class FadeImgController : MonoSingleton<FadeImgController>
     {
         // With a hint, the game is paused during the fade. Hence the steps below wait in real time
         // rather than scaled time.
-        if (MonoSingleton<GameController>.Instance.useHint)
+        if (GameController.Instance.useHint)
         {
             Time.timeScale = 0;
         }
@@ -98,16 +98,16 @@ public class FadeImgController : MonoSingleton<FadeImgController>
         // Cleared so a later scene start without a fade-in does not fade away.
         PlayerPrefs.SetInt(NEED_FADEIN, 0);
 
-        if (MonoSingleton<GameController>.Instance.useHint)
+        if (GameController.Instance.useHint)
         {
-            if (MonoSingleton<TutorialController>.Instance.delayTime > 0)
+            if (TutorialController.Instance.delayTime > 0)
             {
                 StartCoroutine(ShowTutorialLine());
             }
             else
             {
-                MonoSingleton<TutorialController>.Instance.isStatic = true;
-                MonoSingleton<TutorialController>.Instance.SetVisible(0);
+                TutorialController.Instance.isStatic = true;
+                TutorialController.Instance.SetVisible(0);
             }
         }
     }
@@ -115,9 +115,9 @@ public class FadeImgController : MonoSingleton<FadeImgController>
     IEnumerator ShowTutorialLine()
     {
         // Scaled wait, which works only because timeScale was set back to 1 above.
-        yield return new WaitForSeconds(MonoSingleton<TutorialController>.Instance.delayTime);
-        MonoSingleton<TutorialController>.Instance.isStatic = true;
-        MonoSingleton<TutorialController>.Instance.SetVisible(0);
+        yield return new WaitForSeconds(TutorialController.Instance.delayTime);
+        TutorialController.Instance.isStatic = true;
+        TutorialController.Instance.SetVisible(0);
     }
 }
 

@@ -129,7 +129,7 @@ namespace PolygonCut
             // background.
             if (starNum < 3)
             {
-                MonoSingleton<GameUIController>.Instance.SetGreyBG(starNum);
+                GameUIController.Instance.SetGreyBG(starNum);
 
             }
         }
@@ -169,7 +169,7 @@ namespace PolygonCut
                 LevelDes.instance.order = GameDataManager.slice_levelIDOrder[LevelDes.instance.mainOrder - 11][levelName];
 
 
-                MonoSingleton<GameUIController>.Instance.OnShowGuide();
+                GameUIController.Instance.OnShowGuide();
 
 
             }
@@ -349,7 +349,7 @@ namespace PolygonCut
 
             // The after-win message goes out 1.1 s after the win message and carries the level
             // type, so listeners can tell daily challenges apart.
-            base.StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.1f, delegate
+            StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.1f, delegate
             {
                 EasyMessageSystem.EventMessage msgExtra = new EasyMessageSystem.EventMessage();
                 msgExtra.param = LevelDes.instance.levelType;
@@ -375,7 +375,7 @@ namespace PolygonCut
             GameAnalytics.NewProgressionEvent(GAProgressionStatus.Fail,
                 "level_" + LevelDes.instance.levelResName);
 
-            MonoSingleton<FadeImgController>.Instance.StartFadeIn();
+            FadeImgController.Instance.StartFadeIn();
         }
 
         private void onPlayerLeaveGameScene(EasyMessageSystem.EventMessage msg)
@@ -441,7 +441,7 @@ namespace PolygonCut
                 }
 
 
-                MonoSingleton<GameUIController>.Instance.editorEdgesFlag.transform.position = vec1;
+                GameUIController.Instance.editorEdgesFlag.transform.position = vec1;
                 vec1.y -= bottomHeight * (Camera.main.orthographicSize * 2 / screenHeight);
 
             }
@@ -468,7 +468,7 @@ namespace PolygonCut
                 // -(665.25 - 612.75)*10/1330.5 = -0.39.
                 newVec2.y = -(screenHeight / 2 - workHeight / 2) * edgeFlagOriginpos__reversals;
 
-                MonoSingleton<GameUIController>.Instance.editorEdgesFlag.transform.position = newVec2;
+                GameUIController.Instance.editorEdgesFlag.transform.position = newVec2;
                 newVec2.y -= bottomHeight * (Camera.main.orthographicSize * 2 / screenHeight);
             }
 
@@ -500,7 +500,7 @@ namespace PolygonCut
             levelIndex++;
 
 
-            LevelDes.instance.levelResName = (LevelDes.instance.mainLevelIndex + "_" + levelIndex).ToString();
+            LevelDes.instance.levelResName = LevelDes.instance.mainLevelIndex + "_" + levelIndex;
             SceneManager.LoadScene("CutGame");
         }
     }

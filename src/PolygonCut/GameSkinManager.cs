@@ -57,26 +57,26 @@ namespace PolygonCut
             // Only the Green colour differs between skins; Yellow is the same in every table.
             dic.Add(ObstacleType.Green, new Color(0.043137256f, 0.6f, 0.78039217f));
             dic.Add(ObstacleType.Yellow, new Color(0.972549f, 0.8156863f, 0.19215687f));
-            ObstacleSkinConfig.Add((1) , dic);
+            ObstacleSkinConfig.Add(1, dic);
 
             // 1-2(8)
             
             dic = new Dictionary<ObstacleType, Color>();
             dic.Add(ObstacleType.Green, new Color(1f, 0.58431375f, 0.039215688f));
             dic.Add(ObstacleType.Yellow, new Color(0.972549f, 0.8156863f, 0.19215687f));
-            ObstacleSkinConfig.Add((2), dic);
+            ObstacleSkinConfig.Add(2, dic);
 
             // 1-3
             dic = new Dictionary<ObstacleType, Color>();
             dic.Add(ObstacleType.Green, new Color(0.6901961f, 0.09803922f, 0));
             dic.Add(ObstacleType.Yellow, new Color(0.972549f, 0.8156863f, 0.19215687f));
-            ObstacleSkinConfig.Add((3), dic);
+            ObstacleSkinConfig.Add(3, dic);
 
             // 1-4(11)
             dic = new Dictionary<ObstacleType, Color>();
             dic.Add(ObstacleType.Green, new Color(0.1764706f, 0.63529414f, 0));
             dic.Add(ObstacleType.Yellow, new Color(0.972549f, 0.8156863f, 0.19215687f));
-            ObstacleSkinConfig.Add((4), dic);
+            ObstacleSkinConfig.Add(4, dic);
 
             // 1-5
             dic = new Dictionary<ObstacleType, Color>();
@@ -84,7 +84,7 @@ namespace PolygonCut
             dic.Add(ObstacleType.Yellow, new Color(0.972549f, 0.8156863f, 0.19215687f));
             // This entry is keyed 11, not 5. UISkinConfig uses the same key, and both tables need
             // matching keys for Start to find a skin.
-            ObstacleSkinConfig.Add((11), dic);
+            ObstacleSkinConfig.Add(11, dic);
 
 
 

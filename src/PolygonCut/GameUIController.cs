@@ -449,11 +449,11 @@ namespace PolygonCut
         {
             EventManager.instance.notify("gameuicontroller_player_leave_game_scene", null);
             AdsManager.instance.setBannerVisiable(true);
-            StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+            AudioManager.Instance.PlayAudioEffect("button", 1f);
             // LoadScene finishes on a later frame, so the pref write and the notifications below
             // still run in this scene.
             SceneManager.LoadScene("Start");
-            CustomPlayerPrefs.SetInt("LoadStartSceneMode", 1);
+            CustomPlayerPrefs.SetInt("LoadStartSceneMode", (int)START_MODE.THEME_MODE);
             EventManager.instance.notify("gameuicontroller_player_click_home", null);
             if (isWin && GameSubsUI.instance.NeedPopupWhenWinDialogClose())
             {
@@ -464,7 +464,7 @@ namespace PolygonCut
         public void ShowChapter()
         {
             EventManager.instance.notify("gameuicontroller_player_leave_game_scene", null);
-            CustomPlayerPrefs.SetInt("LoadStartSceneMode", 2);
+            CustomPlayerPrefs.SetInt("LoadStartSceneMode", (int)START_MODE.BACK_FROM_GAMESCENE);
             // 11 is the same chapter number this screen subtracts when indexing the level tables.
             CustomPlayerPrefs.SetInt("CurrentChapterIndex", 11);
             SceneManager.LoadScene("Start");
@@ -477,7 +477,7 @@ namespace PolygonCut
         public void gotoShop()
         {
             EventManager.instance.notify("gameuicontroller_player_leave_game_scene", null);
-            CustomPlayerPrefs.SetInt("LoadStartSceneMode", 4);
+            CustomPlayerPrefs.SetInt("LoadStartSceneMode", (int)START_MODE.SHOP_MODE);
             SceneManager.LoadScene("Start");
             if (isWin && GameSubsUI.instance.NeedPopupWhenWinDialogClose())
             {
@@ -503,7 +503,7 @@ namespace PolygonCut
                 // The next level's resource name is set before CutGame is loaded.
                 LevelDes.instance.levelResName = nextLevelName;
                 SceneManager.LoadScene("CutGame");
-                StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+                AudioManager.Instance.PlayAudioEffect("button", 1f);
                 EventManager.instance.notify("gameuicontroller_player_enter_next_level", null);
             }
             else

@@ -10,14 +10,14 @@ public class CustomPlayerPrefs
     {
     }
 
-    public static void SetInt(string key, int i)
+    public static void SetInt(string key, int value)
     {
-        PlayerPrefs.SetInt(key, i);
+        PlayerPrefs.SetInt(key, value);
     }
 
-    public static int GetInt(string key, int i)
+    public static int GetInt(string key, int defaultValue)
     {
-        return PlayerPrefs.GetInt(key, i);
+        return PlayerPrefs.GetInt(key, defaultValue);
     }
     
     public static int GetInt(string key)
@@ -25,14 +25,14 @@ public class CustomPlayerPrefs
         return PlayerPrefs.GetInt(key);
     }
 
-    public static void SetFloat(string key, float f)
+    public static void SetFloat(string key, float value)
     {
-        PlayerPrefs.SetFloat(key, f);
+        PlayerPrefs.SetFloat(key, value);
     }
 
-    public static float GetFloat(string key, float f)
+    public static float GetFloat(string key, float defaultValue)
     {
-        return PlayerPrefs.GetFloat(key, f);
+        return PlayerPrefs.GetFloat(key, defaultValue);
     }
     
     public static float GetFloat(string key)
@@ -40,14 +40,14 @@ public class CustomPlayerPrefs
         return PlayerPrefs.GetFloat(key);
     }
 
-    public static void SetString(string key, string s)
+    public static void SetString(string key, string value)
     {
-        PlayerPrefs.SetString(key, s);
+        PlayerPrefs.SetString(key, value);
     }
 
-    public static string GetString(string key, string s)
+    public static string GetString(string key, string defaultValue)
     {
-        return PlayerPrefs.GetString(key, s);
+        return PlayerPrefs.GetString(key, defaultValue);
     }
     
     public static string GetString(string key)
@@ -60,8 +60,8 @@ public class CustomPlayerPrefs
         PlayerPrefs.DeleteAll();
     }
 
-    public static void DeleteKey(string s)
+    public static void DeleteKey(string key)
     {
-        PlayerPrefs.DeleteKey(s);
+        PlayerPrefs.DeleteKey(key);
     }
 }

@@ -85,10 +85,10 @@ public class ScreenShotHelper : MonoBehaviour {
 
             GameController.isDailyChallengeLevelTest = true;
             GameDataManager.InitOrderTable(FirebaseRemoteConfig.instance.getLevelOrder());
-            daillyChallengeLevels.Add(1, 54);
-            daillyChallengeLevels.Add(2, 55);
-            daillyChallengeLevels.Add(3, 15);
-            daillyChallengeLevels.Add(4, 38);
+            daillyChallengeLevels.Add(1, DailyChallengeDataManager.GROUP_LEVELS[0]);
+            daillyChallengeLevels.Add(2, DailyChallengeDataManager.GROUP_LEVELS[1]);
+            daillyChallengeLevels.Add(3, DailyChallengeDataManager.GROUP_LEVELS[2]);
+            daillyChallengeLevels.Add(4, DailyChallengeDataManager.GROUP_LEVELS[3]);
 
             forChallengeLevelMainLevelIndex = 1;
             forChallengeLevellevelIndex = 1;

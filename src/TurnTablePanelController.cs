@@ -23,8 +23,8 @@ public class TurnTablePanelController : MonoBehaviour
     // 각 등수 확률
     private float[] AwardGrade;
     /// <summary>
-    /// Percent thresholds, checked in order against a roll of 1 to 100. The first threshold the
-    /// roll does not exceed picks the grade slot; otherwise the last slot is used.
+    /// Percent share of each grade slot. A roll of 1 to 100 picks the first slot whose running
+    /// total it does not exceed; otherwise the last slot is used.
     /// </summary>
     private int[] Probability;
 
@@ -213,15 +213,15 @@ public class TurnTablePanelController : MonoBehaviour
         foreach (KeyValuePair<string,int> skin in srcSkinGrade)
         {
             string skinID = skin.Key;
-            int skinIndex = skin.Value;
+            int grade = skin.Value;
             if (SkinShopDataManager.Instance.IsSkinUnlock(skinID))
             {
                 // Table grades must be 1 to 4; any other value throws here.
-                EachGradeUnlockSkin[skinIndex - 1].Add(skinID);
+                EachGradeUnlockSkin[grade - 1].Add(skinID);
             }
             else
             {
-                EachGradeSkin[skinIndex - 1].Add(skinID);
+                EachGradeSkin[grade - 1].Add(skinID);
             }
         }
     }
@@ -249,11 +249,11 @@ public class TurnTablePanelController : MonoBehaviour
         int firstUnpassLevel = GameDataManager.instance.getFirstUnpassLevel(currentChapter);
         // A return of 0 means every level is passed, so the full count is used. Otherwise the
         // passed count is one less, e.g. a first unpassed level of 23 gives 22.
-        int chapterLevelCount = firstUnpassLevel == 0 ? GameDataManager.chapterAndLevels[currentChapter] : firstUnpassLevel - 1;
+        int passedLevelCount = firstUnpassLevel == 0 ? GameDataManager.chapterAndLevels[currentChapter] : firstUnpassLevel - 1;
 
         // This is integer division. For example, 45 passed levels give 4; with one unlocked skin
         // in the chapter, 4 > 3, so a duplicate grade-4 slot is added.
-        if (chapterLevelCount / 10 > unlockChapterSkinCount+2)
+        if (passedLevelCount / 10 > unlockChapterSkinCount+2)
         {
             Prize fourGrageNew = null;
             // The loop above always placed a grade-4 prize, so a match is found. The copy is a
@@ -344,8 +344,7 @@ public class TurnTablePanelController : MonoBehaviour
                     int currentChatper = CustomPlayerPrefs.GetInt("CurrentChapterIndex", 1);
                     if (SkinChapter[prize.content] == currentChatper)
                     {
-                        Prize tempPrize = prize;
-                        C_Gride_C_Chapter_Skin.Add(tempPrize);
+                        C_Gride_C_Chapter_Skin.Add(prize);
                     }
                 }
             }
@@ -384,8 +383,8 @@ public class TurnTablePanelController : MonoBehaviour
         // on.
         if (CurrenAward.type == AwardType.Skin)
         {
-            int currentChatper = SkinChapter[CurrenAward.content];
-            AwardPanelController.ShowSkinPanel(CurrenAward, currentChatper);
+            int skinChapter = SkinChapter[CurrenAward.content];
+            AwardPanelController.ShowSkinPanel(CurrenAward, skinChapter);
         }
         else
         {

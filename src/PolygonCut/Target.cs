@@ -124,18 +124,18 @@ namespace PolygonCut {
             spriteRendererProperty.enabled = false;
             GameObject effectForTarget = GameObject.Instantiate(effectTargetShow);
             effectForTarget.transform.position = transform.position;
-            GameObject pos = GameObject.Instantiate(effectTargetShow2);
+            GameObject effectForTarget2 = GameObject.Instantiate(effectTargetShow2);
             Vector3 position = transform.position;
-            correctStyle(pos.transform.Find("img").GetComponent<SpriteRenderer>());
+            correctStyle(effectForTarget2.transform.Find("img").GetComponent<SpriteRenderer>());
             // The appear effect sits 0.044089 below the target's center.
             position.y -= 0.044089f;
-            pos.transform.position = position;
+            effectForTarget2.transform.position = position;
             // The target sprite stays hidden for the 1.5 s appear effect. Then both effect objects
             // are removed and the sprite is shown.
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.5f, () =>
             {
                 GameObject.Destroy(effectForTarget);
-                GameObject.Destroy(pos);
+                GameObject.Destroy(effectForTarget2);
                 spriteRendererProperty.enabled = true;
             }));
         }

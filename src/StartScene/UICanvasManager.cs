@@ -439,47 +439,46 @@ namespace StartScene
 
         public void ChangeSkinColor(SkinColor skinColor)
         {
-            // Blue is the default. color1 tints the camera background, color2 the background
-            // image, and color3 all four bars.
-            Color32 color1 = new Color32(213, 235, 251, 255);
-            Color32 color2 = new Color32(205, 229, 247, 255);
-            Color32 color3 = new Color32(11, 153, 199, 255);
+            // Blue is the default.
+            Color32 cameraColor = new Color32(213, 235, 251, 255);
+            Color32 backgroundColor = new Color32(205, 229, 247, 255);
+            Color32 barColor = new Color32(11, 153, 199, 255);
             if (skinColor == SkinColor.Red)
             {
-                color1 = new Color32(255, 240, 230, 255);
-                color2 = new Color32(255, 235, 220, 255);
-                color3 = new Color32(176, 25, 0, 255);
+                cameraColor = new Color32(255, 240, 230, 255);
+                backgroundColor = new Color32(255, 235, 220, 255);
+                barColor = new Color32(176, 25, 0, 255);
             }
             if (skinColor == SkinColor.Yellow)
             {
-                color1 = new Color32(253, 255, 228, 255);
-                color2 = new Color32(255, 250, 225, 255);
-                color3 = new Color32(255, 149, 10, 255);
+                cameraColor = new Color32(253, 255, 228, 255);
+                backgroundColor = new Color32(255, 250, 225, 255);
+                barColor = new Color32(255, 149, 10, 255);
             }
             if (skinColor == SkinColor.Green)
             {
-                color1 = new Color32(225, 248, 197, 255);
-                color2 = new Color32(215, 245, 177, 255);
-                color3 = new Color32(45, 162, 0, 255);
+                cameraColor = new Color32(225, 248, 197, 255);
+                backgroundColor = new Color32(215, 245, 177, 255);
+                barColor = new Color32(45, 162, 0, 255);
             }
             else if (skinColor == SkinColor.Blue)
             {
-                color1 = new Color32(213, 235, 251, 255);
-                color2 = new Color32(205, 229, 247, 255);
-                color3 = new Color32(11, 153, 199, 255);
+                cameraColor = new Color32(213, 235, 251, 255);
+                backgroundColor = new Color32(205, 229, 247, 255);
+                barColor = new Color32(11, 153, 199, 255);
             }
             else if (skinColor == SkinColor.Purple)
             {
-                color1 = new Color32(228, 230, 253, 255);
-                color2 = new Color32(221, 226, 249, 255);
-                color3 = new Color32(127, 0, 220, 255);
+                cameraColor = new Color32(228, 230, 253, 255);
+                backgroundColor = new Color32(221, 226, 249, 255);
+                barColor = new Color32(127, 0, 220, 255);
             }
-            cameraComponent.backgroundColor = color1;
-            backgroundImg.color = color2;
-            topBar.color = color3;
-            chapterBar.color = color3;
-            levelBar.color = color3;
-            starBar.color = color3;
+            cameraComponent.backgroundColor = cameraColor;
+            backgroundImg.color = backgroundColor;
+            topBar.color = barColor;
+            chapterBar.color = barColor;
+            levelBar.color = barColor;
+            starBar.color = barColor;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace GoogleMobileAds.Api
 			RewardBasedVideoAd.Instance = new RewardBasedVideoAd ();
 		}
 
-		// Counts a load and answers it on the next frame, as the SDK answers later: filled unless FailLoads.
+		// Answers a load on the next frame, as the SDK answers later: filled unless FailLoads.
 		internal static void Load (string kind, string id, Action filled, Action<AdFailedToLoadEventArgs> failed)
 		{
 			bool fill = !FailLoads;

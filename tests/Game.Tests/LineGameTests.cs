@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Opens scene "game" on a level ("d": today's daily challenge) after the given
-		/// player commands ("novideo": rewarded videos fail to load; "noads": no-ads bought).</summary>
+		/// player commands ("novideo": every ad load fails; "noads": no-ads bought).</summary>
 		static Player Open(string level = "1_1", params string[] commands)
 		{
 			Player p = World.Reset();
@@ -44,7 +44,7 @@ namespace Game.Tests
 		static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
 		const string Win = "trigger Character Target";
 
-		// ---- 1. level start ----
+		// ---- level start ----
 
 		[Fact]
 		public void LevelStartShowsTheCommonHud()
@@ -129,7 +129,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(0, 105), coins.sizeDelta);
 		}
 
-		// ---- 2. ink ----
+		// ---- ink ----
 
 		[Fact]
 		public void DrawingALinePreviewsItsInkAndCommitsItOnRelease()
@@ -183,7 +183,7 @@ namespace Game.Tests
 			Assert.Equal(ink, InkHelper.drawingManagerLineToInk(InkHelper.getPointsLength(points)), 3);
 		}
 
-		// ---- 3. win ----
+		// ---- win ----
 
 		[Fact]
 		public void ReachingTheTargetWinsWithTheInkStars()
@@ -314,7 +314,7 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("LevelStar_1_1", -1));
 		}
 
-		// ---- 4. fail ----
+		// ---- fail ----
 
 		[Theory]
 		[InlineData("1_1", "FailDialog")]
@@ -330,7 +330,7 @@ namespace Game.Tests
 			Assert.False(Get<DrawingManager>("Ink").enabled);
 		}
 
-		// ---- 5. hints and purchases ----
+		// ---- hints and purchases ----
 
 		[Fact]
 		public void FreeHintShowsTheTutorial()
@@ -392,7 +392,7 @@ namespace Game.Tests
 			Assert.True(Shown("PurchasePanel(Clone)"));
 		}
 
-		// ---- 6. navigation ----
+		// ---- navigation ----
 
 		[Theory]
 		[InlineData("2_2", "demoOnHomeClick", "Start", 2)]
@@ -482,7 +482,7 @@ namespace Game.Tests
 			Assert.Equal(coinsLeft, SkinShopDataManager.Instance.GetTotalCoin());
 		}
 
-		// ---- 7. level pieces ----
+		// ---- level pieces ----
 
 		[Fact]
 		public void StarsCountDownToTheLevelsCompletion()
@@ -574,7 +574,7 @@ namespace Game.Tests
 			Assert.False(Shown("WinDialog"));
 		}
 
-		// ---- 8. screenshot tool ----
+		// ---- screenshot tool ----
 
 		[Theory]
 		[InlineData(1, 20, "1_1", "4_5")]

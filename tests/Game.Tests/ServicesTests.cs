@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The services' jobs: ads, the resume ad, push messages, the native ad panel, saved settings and
+	/// The services: ads, the resume ad, push messages, the native ad panel, saved settings and
 	/// events, run under the start script in the Start scene. The services log to the console, which
 	/// each test reads back.
 	/// </summary>
@@ -57,7 +57,7 @@ namespace Game.Tests
 			return s;
 		}
 
-		// ---- 1. Ads ----
+		// ---- Ads ----
 
 		[Fact]
 		public void StartLoadsEveryAdAndTheBannerShowsOnlyWhenAsked()
@@ -125,9 +125,9 @@ namespace Game.Tests
 			AdsStandIn.FailLoads = false;
 			Log();
 			p.Play("wait 6.1");
-			string log = Log();
-			Assert.Contains("banner " + Banner + " loaded", log);
-			Assert.DoesNotContain("banner " + Banner + " hidden", log);
+			string s = Log();
+			Assert.Contains("banner " + Banner + " loaded", s);
+			Assert.DoesNotContain("banner " + Banner + " hidden", s);
 		}
 
 		[Fact]
@@ -193,7 +193,7 @@ namespace Game.Tests
 			Assert.True(Ads.isRewardedVideoValid(Video));
 		}
 
-		// ---- 2. Resume ad ----
+		// ---- Resume ad ----
 
 		[Fact]
 		public void ResumeShowsTheStaticInterstitial()
@@ -221,7 +221,7 @@ namespace Game.Tests
 			Assert.Equal(0, Count("ad_show", "2", Static));
 		}
 
-		// ---- 3. Push messages ----
+		// ---- Push messages ----
 
 		[Fact]
 		public void PushTokenAndMessagesAreLogged()
@@ -242,7 +242,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("Title", s);
 		}
 
-		// ---- 4. Native ad panel ----
+		// ---- Native ad panel ----
 
 		[Fact]
 		public void NativeAdPanelShowsHidesAndStaysOneAcrossScenes()
@@ -257,7 +257,7 @@ namespace Game.Tests
 			Assert.Same(panel, FBNativePanel.instance);
 		}
 
-		// ---- 5. Saved settings and events ----
+		// ---- Saved settings and events ----
 
 		[Fact]
 		public void SettingsSavedInOneRunAreReadBackInTheNext()

@@ -12,7 +12,7 @@ namespace Game.Tests
 	using GameUIController = PolygonCut.GameUIController;
 
 	/// <summary>
-	/// The slicing game's jobs, played through the example's CutGameMenu and CutGame scenes.
+	/// The slicing game, played through the example's CutGameMenu and CutGame scenes.
 	/// </summary>
 	public class SliceTests
 	{
@@ -25,12 +25,12 @@ namespace Game.Tests
 			return p;
 		}
 
-		static GameObject G(string name) { return Host.Find(name); }
-		static T C<T>(string name) { return Host.Find(name).GetComponent<T>(); }
+		static GameObject Find(string name) { return Host.Find(name); }
+		static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
 		static int Count(string name) { return Host.AllObjects().Count(g => g.name == name); }
 		static int Stars() { return PlayerPrefs.GetInt("CutLevelStar_11_" + LevelDes.instance.order, -1); }
 
-		// ---- 1. level list ----
+		// ---- level list ----
 
 		[Fact]
 		public void ClickingALevelButtonPlaysThatLevelAndTheGameGoesBackToTheList()
@@ -42,7 +42,7 @@ namespace Game.Tests
 			Assert.Equal("CutGameMenu", Host.ActiveScene);
 		}
 
-		// ---- 2. level start ----
+		// ---- level start ----
 
 		[Fact]
 		public void ALevelStartsFromItsNameTablesAndPrefab()
@@ -51,28 +51,28 @@ namespace Game.Tests
 			LevelDes d = LevelDes.instance;
 			Assert.Equal((11, 3, 11, 3), (d.mainLevelIndex, d.levelIndex, d.mainOrder, d.order));
 			Assert.Equal(2, GameController.Instance.standardNum);
-			Assert.Null(G("CharacterPosition"));
-			Assert.Equal(new Vector3(0, 1.5f, 0), G("Character").transform.position);
-			Assert.Equal(RigidbodyType2D.Kinematic, C<Rigidbody2D>("Character").bodyType);
-			Assert.Equal(1.5f, C<Rigidbody2D>("Character").mass);
+			Assert.Null(Find("CharacterPosition"));
+			Assert.Equal(new Vector3(0, 1.5f, 0), Find("Character").transform.position);
+			Assert.Equal(RigidbodyType2D.Kinematic, Get<Rigidbody2D>("Character").bodyType);
+			Assert.Equal(1.5f, Get<Rigidbody2D>("Character").mass);
 			Assert.Same(Adjustment.instance, GameController.Instance.adjustmentManager.AdjustmentDefault);
 			Assert.Equal(GameSkinManager.UISkinConfig[11]["bgColor"], Camera.main.backgroundColor);
-			Assert.Equal(GameSkinManager.UISkinConfig[11]["topBarBg"], C<Image>("TopBar").color);
-			Assert.Equal(GameSkinManager.UISkinConfig[11]["gameBg"], C<Image>("WinDialog/Texture").color);
-			Assert.Equal("Level 3", C<Text>("LevelLabel").text);
-			Assert.Equal("63% Pass", C<Text>("DifficultyPassText").text);
-			Assert.Equal("Hard", C<Text>("DifficultyText").text);
-			Assert.True(G("DifficultyLabel").activeSelf && G("HintButton").activeSelf && !G("UIGuide").activeSelf);
+			Assert.Equal(GameSkinManager.UISkinConfig[11]["topBarBg"], Get<Image>("TopBar").color);
+			Assert.Equal(GameSkinManager.UISkinConfig[11]["gameBg"], Get<Image>("WinDialog/Texture").color);
+			Assert.Equal("Level 3", Get<Text>("LevelLabel").text);
+			Assert.Equal("63% Pass", Get<Text>("DifficultyPassText").text);
+			Assert.Equal("Hard", Get<Text>("DifficultyText").text);
+			Assert.True(Find("DifficultyLabel").activeSelf && Find("HintButton").activeSelf && !Find("UIGuide").activeSelf);
 			// Standard 2 cuts: five bar steps of 120, the last star two steps on.
-			Assert.Equal(-180f, G("Flag/Star2").transform.localPosition.x, 3);
-			Assert.Equal(60f, G("Flag/Star3").transform.localPosition.x, 3);
-			Assert.Equal("game_UI_FX_3stars_2", C<Image>("CutNum/Background").sprite.name);
+			Assert.Equal(-180f, Find("Flag/Star2").transform.localPosition.x, 3);
+			Assert.Equal(60f, Find("Flag/Star3").transform.localPosition.x, 3);
+			Assert.Equal("game_UI_FX_3stars_2", Get<Image>("CutNum/Background").sprite.name);
 			// The target appears: its sprite hides under the effects for 1.5 s.
-			Assert.False(C<SpriteRenderer>("Target/Sprite").enabled);
+			Assert.False(Get<SpriteRenderer>("Target/Sprite").enabled);
 			Assert.Equal(1, Count("Effect_TargetShow(Clone)"));
 			Host.RunSeconds(1.6f);
-			Assert.True(C<SpriteRenderer>("Target/Sprite").enabled);
-			Assert.Equal("drumstick", C<SpriteRenderer>("Target/Sprite").sprite.name);
+			Assert.True(Get<SpriteRenderer>("Target/Sprite").enabled);
+			Assert.Equal("drumstick", Get<SpriteRenderer>("Target/Sprite").sprite.name);
 			Assert.Equal(0, Count("Effect_TargetShow(Clone)"));
 		}
 
@@ -97,11 +97,11 @@ namespace Game.Tests
 		public void TheHudShowsTheDifficulty(string level, bool passed, string icon, float green)
 		{
 			Open(level, passed ? "pref CutLevelStar_11_5 1" : "#");
-			Assert.Equal(icon, C<Image>("HardIcon").sprite.name);
-			Assert.Equal(green, C<Text>("HardText").color.g, 4);
-			Assert.Equal(level == "11_5", G("DifficultyLabel").activeSelf);
+			Assert.Equal(icon, Get<Image>("HardIcon").sprite.name);
+			Assert.Equal(green, Get<Text>("HardText").color.g, 4);
+			Assert.Equal(level == "11_5", Find("DifficultyLabel").activeSelf);
 			if (level == "11_5")
-				Assert.Equal("Very Hard", C<Text>("DifficultyText").text);
+				Assert.Equal("Very Hard", Get<Text>("DifficultyText").text);
 		}
 
 		[Fact]
@@ -110,11 +110,11 @@ namespace Game.Tests
 			Player p = Open("11_2");
 			for (int i = 1; i <= GameConfig.retry; i++)
 			{
-				Assert.False(G("HighLightHint").activeSelf);
+				Assert.False(Find("HighLightHint").activeSelf);
 				p.Play("scene CutGame");
 				Assert.Equal(i, LevelDes.instance.retryCount);
 			}
-			Assert.True(G("HighLightHint").activeSelf);
+			Assert.True(Find("HighLightHint").activeSelf);
 			p.Play("press PolygonCut.GameController.GotoNextLevel");
 			Assert.Equal(0, LevelDes.instance.retryCount);
 		}
@@ -123,21 +123,21 @@ namespace Game.Tests
 		public void TheFirstLevelShowsTheGuideUntilItIsWon()
 		{
 			Player p = Open("11_1");
-			Assert.True(G("UIGuide").activeSelf);
-			Assert.False(G("HintButton").activeSelf);
-			RectTransform area = (RectTransform)G("HighLightArea").transform;
+			Assert.True(Find("UIGuide").activeSelf);
+			Assert.False(Find("HintButton").activeSelf);
+			RectTransform area = (RectTransform)Find("HighLightArea").transform;
 			Host.RunSeconds(1);
 			Assert.InRange(area.sizeDelta.x, 1300, 1500);
 			Host.RunSeconds(1.6f);
 			Assert.Equal(500, area.sizeDelta.x);
 			Assert.Equal(0, Time.timeScale);
-			Assert.True(G("Line1/Finger").activeSelf);
+			Assert.True(Find("Line1/Finger").activeSelf);
 			p.Play("press ClickHighLightArea.ClickArea");
-			Assert.False(G("Line1/Finger").activeSelf);
+			Assert.False(Find("Line1/Finger").activeSelf);
 			Assert.Equal(1, Time.timeScale);
 			p.Play("trigger Character Target", "scene CutGame");
-			Assert.False(G("UIGuide").activeSelf);
-			Assert.True(G("HintButton").activeSelf);
+			Assert.False(Find("UIGuide").activeSelf);
+			Assert.True(Find("HintButton").activeSelf);
 		}
 
 		[Theory]
@@ -157,7 +157,7 @@ namespace Game.Tests
 			Assert.Equal(standard > 3, CutNumHelper.GetTotalPiece(standard) == null);
 		}
 
-		// ---- 3. cutting ----
+		// ---- cutting ----
 
 		[Fact]
 		public void ALineCutsEveryShapeItCrossesAndEachCutCosts()
@@ -166,15 +166,15 @@ namespace Game.Tests
 			p.Play("swipe -2.2 0.6 2.2 0.6 8");
 			Assert.Equal((2, 2), (Count("BlockA"), Count("BlockB")));
 			Assert.Equal(1, GameController.Instance.playerCutNum);
-			Assert.Equal(2f / 3, C<Slider>("CutNum").value, 4);
-			Rigidbody2D body = C<Rigidbody2D>("Character");
+			Assert.Equal(2f / 3, Get<Slider>("CutNum").value, 4);
+			Rigidbody2D body = Get<Rigidbody2D>("Character");
 			Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
-			Assert.False(C<CircleCollider2D>("Character").isTrigger);
+			Assert.False(Get<CircleCollider2D>("Character").isTrigger);
 			Assert.All(Host.AllObjects().Where(g => g.name == "BlockA"), g => Assert.True(g.GetComponent<Rigidbody2D>().velocity.x > 0));
-			Assert.Equal("game_UI_stars", C<Image>("Flag/Star3").sprite.name);
+			Assert.Equal("game_UI_stars", Get<Image>("Flag/Star3").sprite.name);
 			p.Play("swipe -2.2 0.2 2.2 0.2 8");
-			Assert.Equal(1f / 3, C<Slider>("CutNum").value, 4);
-			Assert.Equal("game_UI_stars_1", C<Image>("Flag/Star3").sprite.name);
+			Assert.Equal(1f / 3, Get<Slider>("CutNum").value, 4);
+			Assert.Equal("game_UI_stars_1", Get<Image>("Flag/Star3").sprite.name);
 			// A tap crosses nothing: no cut is counted.
 			p.Play("swipe 0 -3 0 -3 1");
 			Assert.Equal(2, GameController.Instance.playerCutNum);
@@ -207,12 +207,12 @@ namespace Game.Tests
 			p.Play("swipe 0.5 2.2 2.1 2.2 6", "swipe 0 2.8 0 -0.5 6");
 			float[] masses = Host.AllObjects().Where(g => g.name == "CutYellowObstacle").Select(g => g.GetComponent<Rigidbody2D>().mass).OrderBy(m => m).ToArray();
 			Assert.Equal(new[] { 0.3f, 0.7f }, masses.Select(m => (float)System.Math.Round(m, 3)));
-			Rigidbody2D held = C<FixedJoint2D>("Pin").connectedBody;
+			Rigidbody2D held = Get<FixedJoint2D>("Pin").connectedBody;
 			Assert.True(held != null && held.name == "Plank");
 			Assert.True(Polygon.CreateFromCollider(held.gameObject).ToWorldSpace(held.transform).PointInPoly(new Vector2f(new Vector2(-1, 0.5f))));
 		}
 
-		// ---- 4. win ----
+		// ---- win ----
 
 		[Fact]
 		public void TheCharacterInTheTargetWinsAndSavesTheStars()
@@ -220,15 +220,15 @@ namespace Game.Tests
 			Player p = Open("11_2");
 			p.Play("swipe -2.2 0.6 2.2 0.6 8", "swipe -2.2 0.2 2.2 0.2 8", "trigger Character Target");
 			Assert.Equal("win", AudioManager.Instance.audioEffect.lastPlayed);
-			Assert.Equal("Ai_Lion_2", C<Animator>("Character/Lion").playedState);
+			Assert.Equal("Ai_Lion_2", Get<Animator>("Character/Lion").playedState);
 			Assert.Equal((1, 1), (Count("Effect_TargetHide(Clone)"), Count("Effect_TargetBomb(Clone)")));
 			Assert.Equal(2, Stars());
 			Assert.True(LevelDes.instance.thisTimePassLevel);
 			Host.RunSeconds(1);
-			Assert.False(G("WinDialog").activeSelf);
+			Assert.False(Find("WinDialog").activeSelf);
 			Host.RunSeconds(0.2f);
-			Assert.True(G("WinDialog").activeSelf);
-			Assert.Equal(new[] { true, true, false }, C<WinDialog>("WinDialog").stars.Select(s => s.activeSelf));
+			Assert.True(Find("WinDialog").activeSelf);
+			Assert.Equal(new[] { true, true, false }, Get<WinDialog>("WinDialog").stars.Select(s => s.activeSelf));
 		}
 
 		[Theory]
@@ -260,12 +260,12 @@ namespace Game.Tests
 		{
 			Player p = Open("11_4", "pref CutLevelStar_11_1 3", "pref CutLevelStar_11_2 3", "pref CutLevelStar_11_3 3", "pref LevelStar_1_1 150");
 			p.Play("swipe 0 2 0 -0.5 6", "trigger Character Target", "wait 1.2");
-			Assert.True(G("InputObstacle").activeSelf);
+			Assert.True(Find("InputObstacle").activeSelf);
 			Host.RunSeconds(2.2f);
-			Assert.True(G("RatingPanel").activeSelf);
-			Assert.False(G("InputObstacle").activeSelf || G("GoGarmedexPanel").activeSelf);
+			Assert.True(Find("RatingPanel").activeSelf);
+			Assert.False(Find("InputObstacle").activeSelf || Find("GoGarmedexPanel").activeSelf);
 			p.Play("press RatingPanelManager.OnCloseBtnClick", "wait 0.3");
-			Assert.True(G("GoGarmedexPanel").activeSelf);
+			Assert.True(Find("GoGarmedexPanel").activeSelf);
 			Assert.Equal((1, 1), (PlayerPrefs.GetInt("HasShowRate"), PlayerPrefs.GetInt("showgotogarmedex")));
 		}
 
@@ -276,30 +276,30 @@ namespace Game.Tests
 		public void RatingDecidesWhetherToAskAgain(int stars, int needRate, bool store)
 		{
 			Open("11_1");
-			G("RatingPanel").SetActive(true);
+			Find("RatingPanel").SetActive(true);
 			GameUIController.Instance.onRate(stars);
-			Assert.False(G("RatingPanel").activeSelf);
+			Assert.False(Find("RatingPanel").activeSelf);
 			Assert.Equal(needRate == 1, GameDataManager.instance.needRate());
 			Assert.Equal(store, Host.OpenedUrls.Contains(GameConfig.GAME_APPSTORE_URL));
 		}
 
-		// ---- 5. fail ----
+		// ---- fail ----
 
 		[Fact]
 		public void TouchingTheEdgesExplodesAndReloadsTheLevel()
 		{
 			Player p = Open("11_2");
 			p.Play("collide Character GameEdges");
-			Assert.Null(G("Character"));
+			Assert.Null(Find("Character"));
 			Assert.Equal(1, Count("Effect_CharacterBomb(Clone)"));
 			Assert.Equal("fail", AudioManager.Instance.audioEffect.lastPlayed);
-			Assert.True(C<Image>("FadeImg").color.a > 0);
+			Assert.True(Get<Image>("FadeImg").color.a > 0);
 			Host.RunFrames(11);
 			Assert.Equal(1, LevelDes.instance.retryCount);
 			Assert.Equal(1, PlayerPrefs.GetInt(PolygonCut.FadeImgController.NEED_FADEIN));
-			Assert.True(C<Image>("FadeImg").color.a > 0.5f);
+			Assert.True(Get<Image>("FadeImg").color.a > 0.5f);
 			Host.RunSeconds(0.3f);
-			Assert.Equal(0, C<Image>("FadeImg").color.a, 3);
+			Assert.Equal(0, Get<Image>("FadeImg").color.a, 3);
 			Assert.Equal(0, PlayerPrefs.GetInt(PolygonCut.FadeImgController.NEED_FADEIN));
 		}
 
@@ -308,11 +308,11 @@ namespace Game.Tests
 		{
 			Player p = Open("11_2");
 			p.Play("trigger Character Target", "collide Character GameEdges", "frames 20");
-			Assert.NotNull(G("Character"));
+			Assert.NotNull(Find("Character"));
 			Assert.Equal(0, LevelDes.instance.retryCount);
 		}
 
-		// ---- 6. hint ----
+		// ---- hint ----
 
 		[Fact]
 		public void TheHintReloadsAndWalksThroughTheTutorialLines()
@@ -320,10 +320,10 @@ namespace Game.Tests
 			Player p = Open("11_2");
 			p.Play("press PolygonCut.GameUIController.NeedShowHint", "frames 12");
 			Assert.True(GameController.Instance.useHint);
-			Assert.False(G("HintButton").activeSelf);
+			Assert.False(Find("HintButton").activeSelf);
 			Assert.Equal(0, Time.timeScale);
 			Host.RunSeconds(0.8f);
-			Transform finger = G("Line1/Finger").transform;
+			Transform finger = Find("Line1/Finger").transform;
 			Assert.True(finger.gameObject.activeSelf);
 			Assert.Equal(0, Time.timeScale);
 			Vector3 start = finger.position;
@@ -331,15 +331,15 @@ namespace Game.Tests
 			Assert.True(finger.position.x > start.x);
 			p.Play("swipe 0 -3 0 -3 1");
 			Assert.False(finger.gameObject.activeSelf);
-			Assert.False(G("Line2/Finger").activeSelf);
+			Assert.False(Find("Line2/Finger").activeSelf);
 			Host.RunSeconds(1.1f);
-			Assert.True(G("Line2/Finger").activeSelf);
+			Assert.True(Find("Line2/Finger").activeSelf);
 			// A reload without asking clears the hint.
 			p.Play("scene CutGame");
 			Assert.False(GameController.Instance.useHint);
 		}
 
-		// ---- 7. skip a level ----
+		// ---- skip a level ----
 
 		[Theory]
 		[InlineData(250, false, 50)]
@@ -354,8 +354,8 @@ namespace Game.Tests
 			Assert.True(GameController.Instance.isFinish);
 			Assert.True(GameDataManager.instance.isCutLevelFinish(11, 2));
 			Host.RunSeconds(1.2f);
-			Assert.True(G("WinDialog").activeSelf);
-			Assert.False(G("PassLevelDialog").activeSelf);
+			Assert.True(Find("WinDialog").activeSelf);
+			Assert.False(Find("PassLevelDialog").activeSelf);
 		}
 
 		[Fact]
@@ -363,14 +363,14 @@ namespace Game.Tests
 		{
 			Player p = Open("11_2");
 			p.Play("press PolygonCut.GameUIController.onPlayerClickPassLevel", "press PassLevelDialog.onPlayerClickPassLevelInDialog");
-			Assert.Equal("There is no rewarded video.", C<Text>("Toast/Info").text);
-			Assert.True(G("Toast").activeSelf);
+			Assert.Equal("There is no rewarded video.", Get<Text>("Toast/Info").text);
+			Assert.True(Find("Toast").activeSelf);
 			Assert.False(GameController.Instance.isFinish);
 			Host.RunSeconds(2.1f);
-			Assert.False(G("Toast").activeSelf);
+			Assert.False(Find("Toast").activeSelf);
 		}
 
-		// ---- 8. after a level ----
+		// ---- after a level ----
 
 		[Theory]
 		[InlineData("nextLevel", 1, 0)]
@@ -394,24 +394,24 @@ namespace Game.Tests
 			p.Play("press PolygonCut.GameUIController.nextLevel");
 			Assert.Equal("11_3", LevelDes.instance.levelResName);
 			p.Play("trigger Character Target", "press PolygonCut.GameUIController.nextLevel");
-			Assert.Equal("Level 4", C<Text>("LevelLabel").text);
+			Assert.Equal("Level 4", Get<Text>("LevelLabel").text);
 		}
 
-		// ---- 9. character ----
+		// ---- character ----
 
 		[Fact]
 		public void TheCharacterIsTheLionThatIdlesAndSlowsOnSliders()
 		{
 			Player p = Open("11_4");
-			Assert.Equal(CharacterStyle.Lion, C<Character>("Character").style);
-			Assert.True(G("Character/Lion").activeSelf && !G("Character/Sprite").activeSelf);
-			Animator lion = C<Animator>("Character/Lion");
+			Assert.Equal(CharacterStyle.Lion, Get<Character>("Character").style);
+			Assert.True(Find("Character/Lion").activeSelf && !Find("Character/Sprite").activeSelf);
+			Animator lion = Get<Animator>("Character/Lion");
 			Host.RunSeconds(4.8f);
 			Assert.Empty(lion.playedStates);
 			Host.RunSeconds(5.2f);
 			Assert.Equal(2, lion.playedStates.Count);
 			Assert.All(lion.playedStates, s => Assert.StartsWith("Ai_Lion", s));
-			Rigidbody2D body = C<Rigidbody2D>("Character");
+			Rigidbody2D body = Get<Rigidbody2D>("Character");
 			body.velocity = new Vector2(0, -2);
 			p.Play("collide Character SliderA stay");
 			Assert.Equal(-1.8f, body.velocity.y, 4);
@@ -419,22 +419,22 @@ namespace Game.Tests
 			Assert.Equal(-1.8f, body.velocity.y, 4);
 		}
 
-		// ---- 10. obstacles ----
+		// ---- obstacles ----
 
 		[Fact]
 		public void AGatewaySendsTheCharacterOutOfItsPairAndSwallowsYellowObstacles()
 		{
 			Player p = Open("11_3");
-			C<Rigidbody2D>("Character").velocity = new Vector2(0, -3);
+			Get<Rigidbody2D>("Character").velocity = new Vector2(0, -3);
 			p.Play("trigger Character GatewayA/FrontEdge");
-			Assert.Equal(G("GatewayB/SpawnPoint").transform.position, G("Character").transform.position);
-			Assert.Equal(new Vector2(0, -3), C<Rigidbody2D>("Character").velocity);
-			Assert.Equal("Ai_Delivery_Gush_blue", C<Animator>("GatewayA/Gush").playedState);
-			Assert.Equal("Ai_Delivery_Gush2_blue 1", C<Animator>("GatewayB/Gush").playedState);
+			Assert.Equal(Find("GatewayB/SpawnPoint").transform.position, Find("Character").transform.position);
+			Assert.Equal(new Vector2(0, -3), Get<Rigidbody2D>("Character").velocity);
+			Assert.Equal("Ai_Delivery_Gush_blue", Get<Animator>("GatewayA/Gush").playedState);
+			Assert.Equal("Ai_Delivery_Gush2_blue 1", Get<Animator>("GatewayB/Gush").playedState);
 			p.Play("trigger Character GatewayB/FrontEdge");
-			Assert.Equal(G("GatewayB/SpawnPoint").transform.position, G("Character").transform.position);
+			Assert.Equal(Find("GatewayB/SpawnPoint").transform.position, Find("Character").transform.position);
 			p.Play("wait 2.1", "trigger Character GatewayB/FrontEdge");
-			Assert.Equal(G("GatewayA/SpawnPoint").transform.position, G("Character").transform.position);
+			Assert.Equal(Find("GatewayA/SpawnPoint").transform.position, Find("Character").transform.position);
 			p.Play("trigger CutYellowObstacle GatewayB/FrontEdge", "frames 1");
 			Assert.Equal(0, Count("CutYellowObstacle"));
 		}
@@ -443,12 +443,12 @@ namespace Game.Tests
 		public void ADottedTrackDrawsItsDotsAndItsSlidersRideIt()
 		{
 			Open("11_4");
-			Transform[] dots = G("PathPointContainer").transform.Cast<Transform>().ToArray();
+			Transform[] dots = Find("PathPointContainer").transform.Cast<Transform>().ToArray();
 			Assert.InRange(dots.Length, 19, 21);
 			// Big and small dots alternate along each walk from the start (the second from its third dot).
 			Assert.All(dots.Skip(2).Select((d, i) => d.localScale.x > 0.9f == (i % 2 == 1)), Assert.True);
-			Transform a = G("SliderA").transform;
-			Assert.Equal(9999, C<Rigidbody2D>("SliderA").mass);
+			Transform a = Find("SliderA").transform;
+			Assert.Equal(9999, Get<Rigidbody2D>("SliderA").mass);
 			Assert.Equal(-1.5f, a.position.x, 1);
 			Host.RunSeconds(1);
 			Assert.Equal(-0.5f, a.position.x, 1);
@@ -456,35 +456,35 @@ namespace Game.Tests
 			Assert.Equal(1.5f, a.position.x, 1);
 			Host.RunSeconds(1);
 			Assert.Equal(0.5f, a.position.x, 1);
-			Assert.Equal(-a.position.x, G("SliderB").transform.position.x, 1);
+			Assert.Equal(-a.position.x, Find("SliderB").transform.position.x, 1);
 		}
 
 		[Fact]
 		public void LineTracksSpringsAndObstaclesTakeTheirSettings()
 		{
 			Player p = Open("11_5");
-			Assert.Equal(10, C<Rigidbody2D>("SpringBody").mass);
-			Assert.Equal(CollisionDetectionMode2D.Continuous, C<Rigidbody2D>("SpringBody").collisionDetectionMode);
-			Assert.Equal(GameSkinManager.ObstacleSkinConfig[11][ObstacleType.Green], C<SpriteRenderer>("GreenObstacle").color);
-			Assert.Equal("YellowObstacle", G("YellowObstacle").tag);
-			Assert.False(C<EdgeCollider2D>("LineTrack").enabled);
+			Assert.Equal(10, Get<Rigidbody2D>("SpringBody").mass);
+			Assert.Equal(CollisionDetectionMode2D.Continuous, Get<Rigidbody2D>("SpringBody").collisionDetectionMode);
+			Assert.Equal(GameSkinManager.ObstacleSkinConfig[11][ObstacleType.Green], Get<SpriteRenderer>("GreenObstacle").color);
+			Assert.Equal("YellowObstacle", Find("YellowObstacle").tag);
+			Assert.False(Get<EdgeCollider2D>("LineTrack").enabled);
 			p.Play("wait 1");
-			Assert.Equal(1, G("LineSliderBlock").transform.position.x, 1);
-			Assert.Equal(-2, G("LineSliderBlock").transform.position.y, 1);
+			Assert.Equal(1, Find("LineSliderBlock").transform.position.x, 1);
+			Assert.Equal(-2, Find("LineSliderBlock").transform.position.y, 1);
 			p.Play("press PolygonCut.AdjustmentManager.setType Mode3");
 			Assert.Equal(3, Adjustment.instance.characterMass);
-			Assert.True(G("AdjustmentMode3").activeSelf && !G("AdjustmentDefault").activeSelf);
+			Assert.True(Find("AdjustmentMode3").activeSelf && !Find("AdjustmentDefault").activeSelf);
 			// The editor closes the nearly closed line, lays its joints, and sets up the rest.
 			p.Play("editmode on", "frames 3");
-			Vector2[] line = C<EdgeCollider2D>("LineTrack").points;
-			Assert.True(C<LineSlider>("LineTrack").isClosed && line[4] == line[0]);
+			Vector2[] line = Get<EdgeCollider2D>("LineTrack").points;
+			Assert.True(Get<LineSlider>("LineTrack").isClosed && line[4] == line[0]);
 			Assert.Equal(4, Count("LineSliderJoint(Clone)"));
-			Assert.Equal(1.5f * Adjustment.instance.yellowObstacleMass, C<Rigidbody2D>("YellowObstacle").mass, 4);
-			Assert.Equal(C<Rigidbody2D>("Block"), C<FixedJoint2D>("SpringBody").connectedBody);
-			Assert.Equal(GameSkinManager.ObstacleSkinConfig[1][ObstacleType.Green], C<SpriteRenderer>("GreenObstacle").color);
+			Assert.Equal(1.5f * Adjustment.instance.yellowObstacleMass, Get<Rigidbody2D>("YellowObstacle").mass, 4);
+			Assert.Equal(Get<Rigidbody2D>("Block"), Get<FixedJoint2D>("SpringBody").connectedBody);
+			Assert.Equal(GameSkinManager.ObstacleSkinConfig[1][ObstacleType.Green], Get<SpriteRenderer>("GreenObstacle").color);
 		}
 
-		// ---- 11. screenshot tool ----
+		// ---- screenshot tool ----
 
 		[Fact]
 		public void TheScreenshotToolShootsTheLevelAndMovesOn()
@@ -496,7 +496,7 @@ namespace Game.Tests
 			Assert.EndsWith("PolygonCut/LevelScreenShots/11_2.png", Host.Screenshots.Single());
 			Assert.True(File.Exists(Host.Screenshots[0]));
 			Assert.Equal("11_3", LevelDes.instance.levelResName);
-			Assert.Equal("Level 3", C<Text>("LevelLabel").text);
+			Assert.Equal("Level 3", Get<Text>("LevelLabel").text);
 		}
 	}
 }

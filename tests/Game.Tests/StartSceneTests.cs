@@ -13,7 +13,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The Start scene's jobs, each run in the example's Start scene through the player.
+	/// The Start scene, each part run in the example's Start scene through the player.
 	/// The services log to the console, which the tests read back for ads and the store.
 	/// </summary>
 	public class StartSceneTests : IDisposable
@@ -69,7 +69,7 @@ namespace Game.Tests
 		static string[] Pages(string output) { return output.Split('\n').Where(l => l.StartsWith("page ")).Select(l => l.Substring(5).Trim()).ToArray(); }
 		static TurnTablePanelController Wheel { get { return Go("LotteryPanel").GetComponent<TurnTablePanelController>(); } }
 
-		// ---- 1. Opening the scene ----
+		// ---- Opening the scene ----
 
 		[Theory]
 		[InlineData(0, 0, "StartPage", "RGBA(11, 153, 199, 255)")]
@@ -121,7 +121,7 @@ namespace Game.Tests
 			Assert.False(On("SubsPanel"));
 		}
 
-		// ---- 2. Page buttons ----
+		// ---- Page buttons ----
 
 		[Theory]
 		[InlineData("OnStartBtnClick", "SelectedPage", "shown")]
@@ -153,7 +153,7 @@ namespace Game.Tests
 			Assert.Equal(interstitial, Log().Contains("interstitial " + AdsHelper.ADMOB_STATIC_INTERSTITIAL_ID + " shown"));
 		}
 
-		// ---- 3. Chest button ----
+		// ---- Chest button ----
 
 		[Theory]
 		[InlineData(true, true, "SubsPanel")]
@@ -170,7 +170,7 @@ namespace Game.Tests
 				Assert.Equal(Initializing, Text("Canvas/Toast/Text"));
 		}
 
-		// ---- 4. Daily challenge button ----
+		// ---- Daily challenge button ----
 
 		[Theory]
 		[InlineData(1, 3, "LotteryPanel")]
@@ -193,7 +193,7 @@ namespace Game.Tests
 			}
 		}
 
-		// ---- 5. Enter a level ----
+		// ---- Enter a level ----
 
 		[Theory]
 		[InlineData("1_2", "background")]
@@ -211,7 +211,7 @@ namespace Game.Tests
 			Assert.Equal("game", Host.ActiveScene);
 		}
 
-		// ---- 6. Rate ----
+		// ---- Rate ----
 
 		[Theory]
 		[InlineData(1, false)]
@@ -228,7 +228,7 @@ namespace Game.Tests
 			Assert.Equal(stars == 5 ? new[] { GameConfig.GAME_APPSTORE_URL } : new string[0], Host.OpenedUrls.ToArray());
 		}
 
-		// ---- 7. Remove ads and restore ----
+		// ---- Remove ads and restore ----
 
 		[Theory]
 		[InlineData(false, false)]
@@ -306,7 +306,7 @@ namespace Game.Tests
 			Assert.Equal("Start", Host.ActiveScene);
 		}
 
-		// ---- 8. Start page setting ----
+		// ---- Start page setting ----
 
 		[Theory]
 		[InlineData(27, 2, 3, true, false, true)]
@@ -324,7 +324,7 @@ namespace Game.Tests
 			Assert.Equal(canSubs ? "menu_subs_pressed" : null, Go("ShopBtn").GetComponent<Button>().spriteState.pressedSprite?.name);
 		}
 
-		// ---- 9. Slice chapter card ----
+		// ---- Slice chapter card ----
 
 		[Theory]
 		[InlineData(2, "2/5")]
@@ -389,7 +389,7 @@ namespace Game.Tests
 			Assert.Equal(!ready, On("Canvas/Toast") && Text("Canvas/Toast/Text") == Initializing);
 		}
 
-		// ---- 10. Trophy chest ----
+		// ---- Trophy chest ----
 
 		[Theory]
 		[InlineData(13, 2, "13/20", 0.65f, "Collect 20 trophies to open.")]
@@ -433,7 +433,7 @@ namespace Game.Tests
 			Assert.Equal(scale, Go("Bar").transform.localScale.x, 3);
 		}
 
-		// ---- 11. Reward panel ----
+		// ---- Reward panel ----
 
 		[Theory]
 		[InlineData(9, "")]
@@ -469,7 +469,7 @@ namespace Game.Tests
 			Assert.False(On("Panda_Cry(Clone)/Selected") || On("RewardDescription"));
 		}
 
-		// ---- 12. Lottery wheel ----
+		// ---- Lottery wheel ----
 
 		[Fact]
 		public void TheFirstTapSpinsTheGuaranteedPrizeAndAVideoSpinsAgain()
@@ -589,7 +589,7 @@ namespace Game.Tests
 			Assert.Equal(video && !subscribed, Log().Contains("rewarded video " + AdsHelper.ADMOB_REWARDVIDEO_ID + " shown"));
 		}
 
-		// ---- 13. The camera's chapter ----
+		// ---- The camera's chapter ----
 
 		[Fact]
 		public void TheCameraFollowsTheSavedChapter()
